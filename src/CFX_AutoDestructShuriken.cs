@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+	public bool OnlyDeactivate;
+
+	void OnEnable()
+	{
+		// Restarted on each enable, so a re-enabled object resumes checking.
+		StartCoroutine("CheckIfAlive");
+	}
+	
+	IEnumerator CheckIfAlive ()
+	{
+		while(true) {
+			// Polls every half second; IsAlive(true) also counts child particle systems.
+			yield return new WaitForSeconds(0.5f);
+			if(!particleSystem.IsAlive(true)) {
+				if(OnlyDeactivate) {
+					gameObject.SetActive(false);
+				}
+				else
+					GameObject.Destroy(gameObject);
+				break;
+			}
+		}
+	}
+}

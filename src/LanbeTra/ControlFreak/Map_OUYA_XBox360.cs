@@ -1,0 +1,163 @@
+using UnityEngine;
+
+namespace LanbeTra.ControlFreak {
+	/// <summary>
+	/// Layout for a wired Xbox 360 pad on OUYA. Its button numbers differ from the wireless layout,
+	/// for example X = 3 and L3 = 13.
+	/// </summary>
+	public class Map_OUYA_XBox360 : Map_CommonController {
+		private bool invertLX;
+		private bool invertRX;
+		private bool invertDX;
+		private bool rangeLT;
+		private bool rangeRT;
+		/// <summary>
+		/// This field has no initializer, so it is 0, and A maps to button 0.
+		/// </summary>
+		private int button_A;
+		private bool invertRZ;
+		private bool hasAxisRZ;
+		private int axis_LX = 1;
+		private int axis_LY = 2;
+		private int axis_RX = 3;
+		private int axis_RY = 4;
+		private int axis_DX = 5;
+		private int axis_DY = 6;
+		/// <summary>
+		/// The triggers are axes 7 and 8 only, because button_LT and button_RT are -1.
+		/// </summary>
+		private int axis_LT = 7;
+		private int axis_RT = 8;
+		private int button_B = 1;
+		private int button_X = 3;
+		private int button_Y = 4;
+		private int button_LB = 6;
+		private int button_RB = 7;
+		private int button_L3 = 13;
+		private int button_R3 = 14;
+		/// <summary>
+		/// START 11 is below 20 and is offset per player. SEL 27 and SYS 319 are raw KeyCodes.
+		/// </summary>
+		private int button_START = 11;
+		private int button_SEL = 27;
+		private int button_SYS = 319;
+		private bool invertLY = true;
+		private bool invertRY = true;
+		private bool invertDY = true;
+		private int button_DU = -1;
+		private int button_DD = -1;
+		private int button_DL = -1;
+		private int button_DR = -1;
+		private DPadType dPadType = DPadType.Axis;
+		private TriggerType triggerType = TriggerType.Axis;
+		private int button_LT = -1;
+		private int button_RT = -1;
+		private int axis_RZ = -1;
+
+		public Map_OUYA_XBox360(ControllerMapType controllerType, int playerIndex, float triggerThreshold) {
+			this.controllerType = controllerType;
+			this.triggerThreshold = triggerThreshold;
+			MapController(playerIndex);
+		}
+
+		protected override void MapController(int playerIndex) {
+			// Unity joystick numbers start at 1, so player 0 becomes "Joy1".
+			int plOffset = playerIndex + 1;
+			m_axis_LX = string.Format("Joy{0} Axis {1}", plOffset, axis_LX);
+			m_axis_LY = string.Format("Joy{0} Axis {1}", plOffset, axis_LY);
+			m_axis_RX = string.Format("Joy{0} Axis {1}", plOffset, axis_RX);
+			m_axis_RY = string.Format("Joy{0} Axis {1}", plOffset, axis_RY);
+			if (dPadType == DPadType.Axis || dPadType == DPadType.Small) {
+				m_axis_DX = string.Format("Joy{0} Axis {1}", plOffset, axis_DX);
+				m_axis_DY = string.Format("Joy{0} Axis {1}", plOffset, axis_DY);
+			}
+			// The Axis trigger type puts axes 7 and 8 into the trigger names. rangeLT and rangeRT
+			// are left false.
+			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Small || triggerType == TriggerType.Rocker) {
+				m_axis_LT = string.Format("Joy{0} Axis {1}", plOffset, axis_LT);
+				m_axis_RT = string.Format("Joy{0} Axis {1}", plOffset, axis_RT);
+			}
+			// hasAxisRZ is false, so the -1 in axis_RZ is never formatted.
+			if (hasAxisRZ) {
+				m_axis_RZ = string.Format("Joy{0} Axis {1}", plOffset, axis_RZ);
+			}
+			m_invertLX = invertLX;
+			m_invertLY = invertLY;
+			m_invertRX = invertRX;
+			m_invertRY = invertRY;
+			m_invertRZ = invertRZ;
+			m_invertDX = invertDX;
+			m_invertDY = invertDY;
+			m_rangeLT = rangeLT;
+			m_rangeRT = rangeRT;
+			m_dPadType = dPadType;
+			m_triggerType = triggerType;
+			m_hasAxisRZ = hasAxisRZ;
+			if (button_LT >= 0) {
+				m_button_LT = (KeyCode)(button_LT + 330 + (plOffset * 20));
+			}
+			if (button_RT >= 0) {
+				m_button_RT = (KeyCode)(button_RT + 330 + (plOffset * 20));
+			}
+			if (button_LB >= 0) {
+				m_button_LB = (KeyCode)(button_LB + 330 + (plOffset * 20));
+			}
+			if (button_RB >= 0) {
+				m_button_RB = (KeyCode)(button_RB + 330 + (plOffset * 20));
+			}
+			if (button_L3 >= 0) {
+				// Key code = button + 330 + 20 × plOffset. For example, player 0 with L3 = 13
+				// gives 363, and player 1 gives 383.
+				m_button_L3 = (KeyCode)(button_L3 + 330 + (plOffset * 20));
+			}
+			if (button_R3 >= 0) {
+				m_button_R3 = (KeyCode)(button_R3 + 330 + (plOffset * 20));
+			}
+			if (button_A >= 0) {
+				m_button_A = (KeyCode)(button_A + 330 + (plOffset * 20));
+				// Confirm and cancel always point at joystick 1, not at this player's pad.
+				m_buttonConfirm = string.Format("Joy{0} Button {1}", 1, button_A);
+			}
+			if (button_B >= 0) {
+				m_button_B = (KeyCode)(button_B + 330 + (plOffset * 20));
+				m_buttonCancel = string.Format("Joy{0} Button {1}", 1, button_B);
+			}
+			if (button_X >= 0) {
+				m_button_X = (KeyCode)(button_X + 330 + (plOffset * 20));
+			}
+			if (button_Y >= 0) {
+				m_button_Y = (KeyCode)(button_Y + 330 + (plOffset * 20));
+			}
+			if (button_DU >= 0) {
+				m_button_DU = (KeyCode)(button_DU + 330 + (plOffset * 20));
+			}
+			if (button_DD >= 0) {
+				m_button_DD = (KeyCode)(button_DD + 330 + (plOffset * 20));
+			}
+			if (button_DR >= 0) {
+				m_button_DR = (KeyCode)(button_DR + 330 + (plOffset * 20));
+			}
+			if (button_DL >= 0) {
+				m_button_DL = (KeyCode)(button_DL + 330 + (plOffset * 20));
+			}
+			if (button_START >= 0 && button_START < 20) {
+				m_button_START = (KeyCode)(button_START + 330 + (plOffset * 20));
+			} else if (button_START >= 0) {
+				m_button_START = (KeyCode)button_START;
+			}
+			if (button_SEL >= 0 && button_SEL < 20) {
+				m_button_SEL = (KeyCode)(button_SEL + 330 + (plOffset * 20));
+			} else if (button_SEL >= 0) {
+				m_button_SEL = (KeyCode)button_SEL;
+			}
+			// The threshold of 20 matches the width of one joystick's button block. A value of 20
+			// or more would land in the next player's block, so it is taken as an absolute
+			// KeyCode.
+			if (button_SYS >= 0 && button_SYS < 20) {
+				m_button_SYS = (KeyCode)(button_SYS + 330 + (plOffset * 20));
+			} else if (button_SYS >= 0) {
+				m_button_SYS = (KeyCode)button_SYS;
+			}
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace LanbeTra.Lanvaren.UI
+{
+	public enum WheelTurnDirection          {Left, Right}
+}
