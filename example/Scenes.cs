@@ -1,0 +1,43 @@
+// The scenes, built in code (no scene files exist): scene 0 and the last, "Empty", are the menu
+// scene with the boot objects; level n is a small level of the mode its wheel is given.
+using LanbeTra.GameKit;
+using LanbeTra.Lanvaren;
+using UnityEngine;
+using UnityStandIn;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        public static bool Debug;
+        public static bool Android;
+
+        public static void Build(int index)
+        {
+            if (index == 0 || index == Host.LEVELS + 1) { BuildMenu(); }
+            else { BuildLevel(index); }
+        }
+
+        /// <summary>The wheels, eight levels each, take the four modes in turn.</summary>
+        public static SorgenGameType Mode(int level)
+        {
+            SorgenGameType[] modes = { SorgenGameType.Runner, SorgenGameType.Jumper, SorgenGameType.Hopter, SorgenGameType.Floater };
+            return modes[((level - 1) / 8) % modes.Length];
+        }
+
+        private static void BuildMenu()
+        {
+            GameObject boot = Engine.Inactive("GameStateManager", null);
+            BuildPortManager port = boot.AddComponent<BuildPortManager>();
+            port.osPlatform = Android ? OSPlatform.Android : OSPlatform.Windows;
+            port.hardwarePlatform = Android ? HardwarePlatform.Mobile : HardwarePlatform.Desktop;
+            port.distributionPlatfrom = Android ? DistributionPlatfrom.GooglePlayStore : DistributionPlatfrom.DesktopSideload;
+            boot.AddComponent<GameStateManager>();
+            boot.SetActive(true);
+        }
+
+        private static void BuildLevel(int level)
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.Color, the engine's RGBA colour of floats from 0 to 1.
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+        public static Color black { get { return new Color(0, 0, 0); } }
+        public static Color blue { get { return new Color(0, 0, 1); } }
+        public static Color cyan { get { return new Color(0, 1, 1); } }
+        public static Color green { get { return new Color(0, 1, 0); } }
+        public static Color magenta { get { return new Color(1, 0, 1); } }
+        public static Color red { get { return new Color(1, 0, 0); } }
+        public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f); } }
+
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+        }
+    }
+}
