@@ -45,6 +45,18 @@ namespace UnityEngine
             _gameObject.Collect(list, false);
             return list.ToArray();
         }
+
+        /// <summary>This object's and its active children's components of the type.</summary>
+        public T[] GetComponentsInChildren<T>()
+        {
+            return _gameObject.GetComponentsInChildren<T>(false);
+        }
+
+        /// <summary>Unity 4's shortcut to the object's ParticleSystem.</summary>
+        public ParticleSystem particleSystem
+        {
+            get { return GetComponent<ParticleSystem>(); }
+        }
     }
 
     public class Behaviour : Component

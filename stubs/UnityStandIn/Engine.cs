@@ -231,6 +231,8 @@ namespace UnityStandIn
         /// <summary>Awake (once) and OnEnable of a component whose object is active.</summary>
         internal static void Wake(Component c)
         {
+            // A particle system plays on awake, as Unity's do by default.
+            if (c is ParticleSystem) { ((ParticleSystem)c).Play(false); }
             var b = c as Behaviour;
             if ((object)b == null || b.destroyed) { return; }
             if (!b.awoken)
