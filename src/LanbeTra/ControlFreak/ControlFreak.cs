@@ -489,9 +489,8 @@ namespace LanbeTra.ControlFreak {
 			int playerIndex = (int)player-1;
             if (playerIndex >= 0 && playerIndex < controllerCount && playerControllers[playerIndex] != null)
                 return playerControllers[playerIndex].GetAxis(axis);
-			// With no controller for the player, every axis reads -1. GetJoystick then receives
-			// (-1, -1), which lies outside the deadzone.
-			return -1;
+			// With no controller for the player, every axis reads centred.
+			return 0;
 		}
 
 		/// <summary>
