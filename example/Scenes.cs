@@ -34,6 +34,7 @@ namespace Example
             port.distributionPlatfrom = Android ? DistributionPlatfrom.GooglePlayStore : DistributionPlatfrom.DesktopSideload;
             boot.AddComponent<GameStateManager>();
             boot.SetActive(true);
+            BuildControllerManager();
         }
 
         private static void BuildLevel(int level)
