@@ -14,7 +14,7 @@ namespace Example
 
         public static void Build(int index)
         {
-            if (index == 0 || index == Host.LEVELS + 1) { BuildMenu(); }
+            if (index == 0 || index == Host.LEVELS + 1) { BuildMenu(); BuildMenuScene(); }
             else { BuildLevel(index); }
         }
 
@@ -34,10 +34,25 @@ namespace Example
             port.distributionPlatfrom = Android ? DistributionPlatfrom.GooglePlayStore : DistributionPlatfrom.DesktopSideload;
             boot.AddComponent<GameStateManager>();
             boot.SetActive(true);
+            BuildControllerManager();
         }
 
+        /// <summary>A level: its UI (LevelUI.cs), then its play, built by its mode's own file.</summary>
         private static void BuildLevel(int level)
         {
+            BuildLevelUI(level);
+            switch (Mode(level))
+            {
+            case SorgenGameType.Runner: BuildRunner(level); break;
+            case SorgenGameType.Jumper: BuildJumper(level); break;
+            case SorgenGameType.Hopter: BuildHopter(level); break;
+            case SorgenGameType.Floater: BuildFloater(level); break;
+            }
         }
+
+        static partial void BuildRunner(int level);
+        static partial void BuildJumper(int level);
+        static partial void BuildHopter(int level);
+        static partial void BuildFloater(int level);
     }
 }

@@ -155,6 +155,12 @@ namespace UnityStandIn
             return go;
         }
 
+        /// <summary>A sound asset for the scene's AudioSources, lasting the given seconds.</summary>
+        public static AudioClip Clip(string name, float length)
+        {
+            return new AudioClip { name = name, length = length };
+        }
+
         /// <summary>An inactive object, to add components to and set their fields before SetActive(true).</summary>
         public static GameObject Inactive(string name, Transform parent)
         {
@@ -548,8 +554,24 @@ namespace UnityStandIn
             if (found) { GUI.clicked.Add(name); }
             GameObject go = Find(name);
             if (go == null) { return found; }
+            if (!Hit(go)) { return true; }
             foreach (IPointerUpHandler h in go.transform.GetComponents<IPointerUpHandler>()) { h.OnPointerUp(new PointerEventData()); }
             return true;
+        }
+
+        /// <summary>
+        /// A pointer reaches an object as the EventSystem's raycast would: not under a CanvasGroup
+        /// that blocks no raycasts, and on one of its Graphics that is enabled, if it has any.
+        /// </summary>
+        private static bool Hit(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && !group.blocksRaycasts) { return false; }
+            }
+            UnityEngine.UI.Graphic[] graphics = go.transform.GetComponents<UnityEngine.UI.Graphic>();
+            return graphics.Length == 0 || Array.Exists(graphics, g => g.enabled);
         }
 
         public static bool Submit(string name)

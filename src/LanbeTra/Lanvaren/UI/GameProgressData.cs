@@ -209,22 +209,22 @@ namespace LanbeTra.Lanvaren.UI
 				switch (Application.systemLanguage)
 				{
 			 	    case SystemLanguage.English:
-				            _language = (int)Language.English;
+				            _language = (int)Language.ENG;
 				        break;
 			        case SystemLanguage.French:
-				            _language = (int)Language.French;
+				            _language = (int)Language.FRA;
 				        break;
 			        case SystemLanguage.German:
-				            _language = (int)Language.German;
+				            _language = (int)Language.GER;
 				        break;
 			        case SystemLanguage.Spanish:
-				            _language = (int)Language.Spanish;
+				            _language = (int)Language.ESP;
 				        break;
 			        case SystemLanguage.Italian:
-				            _language = (int)Language.Italian;
+				            _language = (int)Language.ITA;
 				        break;
 				    default:
-				            _language = (int)Language.English;
+				            _language = (int)Language.ENG;
 				        break;
 				}
 				// The language manager has to be updated here as well, since the saved int alone

@@ -94,7 +94,7 @@ namespace LanbeTra.Lanvaren.UI
 					PanelManager_Bundles.Instance.BlockBundleNavigationInput(false);
 					State = (int)ZoomState.ZoomOut;
 					break;
-				case PanelManager_Bundles.MenuState.Main:
+				case PanelManager_Bundles.MenuState.Hidden:
 					PanelManager_Bundles.Instance.BlockBundleNavigationInput(true);
 					State = (int)ZoomState.Main;
 					break;
