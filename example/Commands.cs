@@ -81,14 +81,23 @@ namespace Example
         {
             Console.WriteLine("level " + Application.loadedLevel + " (" + Engine.SceneNames[Application.loadedLevel] + ")"
                               + ", time " + Format(Time.time));
-            foreach (GameObject go in Engine.Objects)
+            GameObject[] all = Engine.Objects.ToArray();
+            foreach (GameObject go in all)
             {
-                if (!go.activeInHierarchy) { continue; }
-                int depth = 0;
-                for (Transform p = go.transform.parent; p != null; p = p.parent) { depth++; }
-                Console.WriteLine(new string(' ', 2 + 2 * depth) + go.name);
+                if (go.transform.parent == null) { Tree(go, all, 1); }
             }
             foreach (string gui in Engine.GuiLastFrame) { Console.WriteLine("  gui " + gui); }
+        }
+
+        /// <summary>An active object and, below it, its active children.</summary>
+        private static void Tree(GameObject go, GameObject[] all, int depth)
+        {
+            if (!go.activeInHierarchy) { return; }
+            Console.WriteLine(new string(' ', 2 * depth) + go.name);
+            foreach (GameObject child in all)
+            {
+                if (child.transform.parent == go.transform) { Tree(child, all, depth + 1); }
+            }
         }
 
         private static void Show(string name)

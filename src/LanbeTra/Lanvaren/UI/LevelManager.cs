@@ -95,7 +95,8 @@ namespace LanbeTra.Lanvaren.UI
 			// Remain paused
 			PauseLevel(true);
 
-			// Start reloading level
+			// Start reloading level; the reloaded level shows its HUD
+			MenuManager.BufferMenuCall(CalledMenu.Hud);
 			ControlFreak.ControlFreak.ResetInput();
     		GameStateManager.LoadLevel(Application.loadedLevel);
 

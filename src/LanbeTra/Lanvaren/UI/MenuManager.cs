@@ -96,8 +96,9 @@ namespace LanbeTra.Lanvaren.UI
 				
 			case CalledMenu.Tutorial: 
 				if (debug_Manager) { Debug.Log("Show Tutorial"); }
-				// The tutorial needs to know it came from pause to return there.
-				TutorialManager.EnteredFromPause = (_activeMenu == CalledMenu.Pause);
+				// The tutorial needs to know it came from pause to return there; the pause menu
+				// reopened by a tutorial is InGame.
+				TutorialManager.EnteredFromPause = (_activeMenu == CalledMenu.Pause || _activeMenu == CalledMenu.InGame);
 				ShowMenu(tutorialMenu);
 				break;
 

@@ -221,7 +221,7 @@ namespace LanbeTra.Lanvaren.UI
 
 			yield return new WaitForSeconds(time);
 			
-			if (!IsInterrupted && IsOpen)
+			if (!IsInterrupted && IsOpen && StarCount > 0)
 			{
 				StartCoroutine(WaitForStar(1));
 			}

@@ -194,12 +194,13 @@ using UnityEngine.UI;
     }
 
     /// <summary>
-    /// Order matters here. InitWheelFocus sets _currentWheelIndex first, and the star counters and
+    /// Order matters here. SetLevelUnlockImages reads LevelManager.JustCompletedLevel before
+    /// InitWheelFocus clears it; InitWheelFocus sets _currentWheelIndex, and the star counters and
     /// star visibility below read it.
     /// </summary>
     public void HandleDataInit (bool leavingLevel) {
-      InitWheelFocus(leavingLevel);
       SetLevelUnlockImages(leavingLevel);
+      InitWheelFocus(leavingLevel);
       SetStarCounters();
       SetStarWheelVisibility();
       SetWheelLockedImages();
@@ -324,7 +325,7 @@ using UnityEngine.UI;
     // ----- Selector Functions -----
     private void SetSelector (SelectorHighlight highlight) {
       for (int i = 0; i < selectorImages.Length; ++i) {
-        if (_currentWheelIndex != i || highlight == SelectorHighlight.none) {
+        if (highlight == SelectorHighlight.none || (_currentWheelIndex != i && highlight != SelectorHighlight.all)) {
           selectorImages[i].color = deselectedColor;
         } else if (_currentWheelIndex == i || highlight == SelectorHighlight.all) {
           selectorImages[i].color = selectedColor;
