@@ -119,7 +119,7 @@ namespace Example
             {
                 if (c.GetType() == typeof(Transform)) { continue; }
                 Console.WriteLine("  " + c.GetType().Name);
-                for (Type type = c.GetType(); type != typeof(Component); type = type.BaseType)
+                for (Type type = c.GetType(); type != typeof(Component) && type != typeof(Transform); type = type.BaseType)
                 {
                     Members(type, c);
                     if (type.Assembly != typeof(Object).Assembly) { Members(type, null); }

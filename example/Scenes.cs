@@ -25,15 +25,19 @@ namespace Example
             return modes[((level - 1) / 8) % modes.Length];
         }
 
+        /// <summary>The boot objects, once (they keep themselves across loads), and the scene's ControllerManager.</summary>
         private static void BuildMenu()
         {
-            GameObject boot = Engine.Inactive("GameStateManager", null);
-            BuildPortManager port = boot.AddComponent<BuildPortManager>();
-            port.osPlatform = Android ? OSPlatform.Android : OSPlatform.Windows;
-            port.hardwarePlatform = Android ? HardwarePlatform.Mobile : HardwarePlatform.Desktop;
-            port.distributionPlatfrom = Android ? DistributionPlatfrom.GooglePlayStore : DistributionPlatfrom.DesktopSideload;
-            boot.AddComponent<GameStateManager>();
-            boot.SetActive(true);
+            if (Engine.Find("GameStateManager") == null)
+            {
+                GameObject boot = Engine.Inactive("GameStateManager", null);
+                BuildPortManager port = boot.AddComponent<BuildPortManager>();
+                port.osPlatform = Android ? OSPlatform.Android : OSPlatform.Windows;
+                port.hardwarePlatform = Android ? HardwarePlatform.Mobile : HardwarePlatform.Desktop;
+                port.distributionPlatfrom = Android ? DistributionPlatfrom.GooglePlayStore : DistributionPlatfrom.DesktopSideload;
+                boot.AddComponent<GameStateManager>();
+                boot.SetActive(true);
+            }
             BuildControllerManager();
         }
 
