@@ -57,6 +57,17 @@ namespace UnityEngine
         {
             get { return GetComponent<ParticleSystem>(); }
         }
+
+        /// <summary>Unity 4's shortcuts to the object's Camera and Collider2D.</summary>
+        public Camera camera
+        {
+            get { return GetComponent<Camera>(); }
+        }
+
+        public Collider2D collider2D
+        {
+            get { return GetComponent<Collider2D>(); }
+        }
     }
 
     public class Behaviour : Component

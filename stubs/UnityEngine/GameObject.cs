@@ -121,6 +121,28 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Unity 4's shortcuts to the object's AudioSource, Collider2D and Renderer.</summary>
+        public AudioSource audio
+        {
+            get { return GetComponent<AudioSource>(); }
+        }
+
+        public Collider2D collider2D
+        {
+            get { return GetComponent<Collider2D>(); }
+        }
+
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
+        /// <summary>A cube: an object with a MeshRenderer (nothing is drawn here).</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            return new GameObject(type.ToString(), typeof(MeshRenderer));
+        }
+
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();

@@ -81,6 +81,7 @@ namespace UnityStandIn
             GUI.drawn.Clear();
             GUI.lastFrame.Clear();
             GUI.clicked.Clear();
+            Physics2D.contacts.Clear();
             UnityEngine.Random.generator = new System.Random(0);
         }
 
@@ -107,6 +108,7 @@ namespace UnityStandIn
             BeginInput();
             RunStarts();
             Broadcast("FixedUpdate");
+            Physics2D.Step();
             Resume(w => w.kind == Wait.Fixed);
             RunStarts();
             Broadcast("Update");

@@ -37,7 +37,7 @@ namespace LanbeTra.Lanvaren
 		{
 			// Keeps the sound at the camera's depth, since localPosition is set to the camera's
 			// world z.
-			transform.localPosition=new Vector3(0.0f,0.0f,CameraGameControl.Instance.transform.position.z);
+			transform.localPosition=new Vector3(0.0f,0.0f,CameraGameControlPattern.Instance.transform.position.z);
 	  	}
 	}
 }

@@ -93,16 +93,16 @@ namespace LanbeTra.Lanvaren.Runner
 				CharacterControl.AvatarHState 		new_state_H = _character_ctrl.GetAvatarHState();
 				CharacterControl.AvatarVState 		new_state_V = _character_ctrl.GetAvatarVState();
 				
-				// Any vertical state other than UP uses a down focus, and any horizontal state
-				// other than FORWARD uses a backward focus.
-				if(new_state_V == CharacterControl.AvatarVState.UP){	// Avatar is up
-					if(new_state_H == CharacterControl.AvatarHState.FORWARD){
+				// Any vertical state other than JumpOff (rising) uses a down focus, and any horizontal state
+				// other than Front uses a backward focus.
+				if(new_state_V == CharacterControl.AvatarVState.JumpOff){	// Avatar is up
+					if(new_state_H == CharacterControl.AvatarHState.Front){
 						go_focus = cameraFocus_FU_trans;  // Avatar is up and facing right
 					} else {
 						go_focus = cameraFocus_BU_trans;  // Avatar is up and facing left
 					}
 				} else {		// Avatar is down
-					if(new_state_H == CharacterControl.AvatarHState.FORWARD){
+					if(new_state_H == CharacterControl.AvatarHState.Front){
 						go_focus = cameraFocus_FD_trans;   // Avatar is down and facing right
 					} else {
 						go_focus = cameraFocus_BD_trans;    // Avatar is down and facing left

@@ -328,8 +328,8 @@ namespace LanbeTra.Lanvaren.Runner
 					// Only the right multiplier decides which sound plays; a value of exactly 1
 					// counts as a slowing zone.
 					_soundInterface.PlaySound((_speedMultiplierRun_right > 1.0f) ?
-						CharacterSoundInterface.AudioClips.speedPlusZone :
-						CharacterSoundInterface.AudioClips.speedMinusZone);
+						CharacterSoundInterface.AudioClips.enterSpeedZone :
+						CharacterSoundInterface.AudioClips.enterSlime);
 				}
 			}
 		}

@@ -228,7 +228,7 @@ namespace LanbeTra.Lanvaren.Runner{
 				distTest180 = (surface180.point - posAvatar).sqrMagnitude;
 				// Running with ground farther than 3 units, or none, counts as a cliff and locks
 				// gravity to straight down.
-				if(avatarVState == CharacterControl.AvatarVState.RUNNING && distTest180 > CLIFF_DIST_SQR){
+				if(avatarVState == CharacterControl.AvatarVState.Run && distTest180 > CLIFF_DIST_SQR){
 					gravityData.hasCliffedOff = true;
 				}
 				// Surfaces on layer 22 are still measured but never chosen for gravity.
@@ -236,7 +236,7 @@ namespace LanbeTra.Lanvaren.Runner{
 					distShortest = distTest180;
 					_gravity_is = WorldPhysics.GravityDown.G180;
 				}
-			}else if(avatarVState == CharacterControl.AvatarVState.RUNNING){
+			}else if(avatarVState == CharacterControl.AvatarVState.Run){
 				gravityData.hasCliffedOff = true;
 			}
 			
