@@ -190,7 +190,7 @@ namespace Example
             go.SetActive(true);
         }
 
-        /// <summary>The debug tools a debug build places; the start screen's level buttons in the menu.</summary>
+        /// <summary>The debug tools a debug build places; the start screen's level buttons in the menu, the timer in levels.</summary>
         private static void BuildDebugTools(bool startScreen)
         {
             GameObject go = Engine.Inactive("DebugTools", null);
@@ -200,6 +200,7 @@ namespace Example
                 levels.buttonSize = new Vector2(0.1f, 0.05f);
                 levels.guiStyleTimer = new GUIStyle();
             }
+            else { go.AddComponent<DebugTimer>().timerSize = 20; }
             go.AddComponent<DebugFPSCounter>().counterPos = new Vector2(0.95f, 0f);
             DebugLevelCount count = go.AddComponent<DebugLevelCount>();
             count.counterPos = new Vector2(0.9f, 0f);

@@ -97,6 +97,7 @@ namespace Tests
         {
             StartAtMainMenu();
             PlayLevel1();
+            GameProgressManager.Points = 0;
             for (int i = 0; i < 40; i++) { GameProgressManager.Collect(1, false); }
             GameProgressManager.Collect(15, true);
             LevelManager.CompleteLevel();
@@ -307,6 +308,7 @@ namespace Tests
         {
             StartAtMainMenu();
             PlayLevel1();
+            GameProgressManager.Points = 0;
             LevelManager.CompleteLevel();
             bool starSound = false;
             for (int i = 0; i < 500; i++)

@@ -245,7 +245,7 @@ namespace LanbeTra.Lanvaren.Runner{
 			// clip shorter than a frame waits zero.
 			yield return new WaitForSeconds(_time - Time.deltaTime);
 			// Skipped if the slide already ended during the wait.
-			if(_currentClip != AudioClips.floorSlidingNormalEnd) PlaySound(AudioClips.floorSlidingNormalMid);
+			if(_isSlidingNormal) PlaySound(AudioClips.floorSlidingNormalMid);
 		}
 
 		void Update(){
