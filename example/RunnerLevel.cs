@@ -24,7 +24,7 @@ namespace Example
 
             Box("Ground", w, 20, new Vector2(60, -1), new Vector2(320, 2), 0);
             Box("Slope", w, 20, new Vector2(44.739f, 2.48f), new Vector2(20, 2), 20);
-            Box("Platform", w, 20, new Vector2(61.897f, 5.84f), new Vector2(16.206f, 2), 0);
+            Box("Platform", w, 20, new Vector2(61.897f, 3.42f), new Vector2(16.206f, 6.84f), 0);
             Box("LowCeiling", w, 20, new Vector2(-24, 2.9f), new Vector2(12, 2.2f), 0);
             Box("HighCeiling", w, 20, new Vector2(-55, 15), new Vector2(30, 2), 0);
             Box("DeathZone", w, 13, new Vector2(-85, 1.5f), new Vector2(2, 3), 0).isTrigger = true;
