@@ -54,14 +54,13 @@ namespace Example
             feedback.clockPrefab = Effect("ClockEffect", true);
             feedback.timeOutPrefab = Effect("TimeOutEffect", true);
             effects.SetActive(true);
-            CollectibleSoundInterface sounds = Inactive<CollectibleSoundInterface>("CollectibleSounds", w);
-            sounds.gameObject.AddComponent<AudioSource>();
-            sounds.gameObject.AddComponent<AudioSource>();
-            sounds.gameObject.AddComponent<AudioSource>();
+            GameObject collect = Engine.Inactive("CollectibleSounds", w);
+            CollectibleSoundInterface sounds = collect.AddComponent<CollectibleSoundInterface>();
+            for (int i = 0; i < 3; i++) { collect.AddComponent<AudioSource>(); }
             sounds.SND1 = Clips("collect", 1);
             sounds.SND2 = Clips("sparkle", 1);
             sounds.randomHappySounds = Clips("happy", 2);
-            sounds.gameObject.SetActive(true);
+            collect.SetActive(true);
 
             CharacterControl runner = BuildRunnerAvatar(w);
             BuildRunnerCamera(w, runner.transform);
@@ -157,8 +156,9 @@ namespace Example
             GameObject go = Engine.Inactive(name, parent);
             go.transform.position = position;
             go.AddComponent<SpriteRenderer>();
-            go.AddComponent<CircleCollider2D>().isTrigger = true;
-            go.GetComponent<CircleCollider2D>().radius = 0.75f;
+            CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
+            circle.isTrigger = true;
+            circle.radius = 0.75f;
             T item = go.AddComponent<T>();
             go.SetActive(true);
             return item;
@@ -195,11 +195,6 @@ namespace Example
             go.transform.localPosition = new Vector3(x, y, 0);
             go.SetActive(true);
             return go.transform;
-        }
-
-        private static T Inactive<T>(string name, Transform parent) where T : Component
-        {
-            return Engine.Inactive(name, parent).AddComponent<T>();
         }
 
         private static AudioClip[] Clips(string name, int count)
