@@ -157,13 +157,17 @@ namespace Tests
         }
 
         [Fact]
-        public void WithDebugTheTimerShowsTheTimeWhilePaused()
+        public void WithDebugTheTimerShowsTheTimeWhilePlayingAndPMarksTheRunner()
         {
             PlayRunner(true);
             Run("wait 0.5");
-            Assert.DoesNotContain(Engine.GuiLastFrame, g => g.StartsWith("box: " + Time.time.ToString("F2")));
-            Run("click PauseButton", "wait 0.1");
             Assert.Contains(Engine.GuiLastFrame, g => g.StartsWith("box: " + Time.time.ToString("F2")));
+            Vector3 at = Position;
+            string logged = Run("key P", "wait 0.04");
+            Assert.Contains(Time.time.ToString("F2"), logged);
+            Assert.InRange(Engine.Find("Cube").transform.position.x, at.x, at.x + 1);
+            Run("click PauseButton", "wait 0.1");
+            Assert.DoesNotContain(Engine.GuiLastFrame, g => g.StartsWith("box: " + Time.time.ToString("F2")));
         }
 
         // ----- rules -----

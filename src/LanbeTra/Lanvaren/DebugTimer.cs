@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace LanbeTra.Lanvaren
 {
     /// <summary>
-    /// Time readout that is enabled only while the level is paused, with an optional cycling colour
+    /// Time readout that is enabled only while the level runs, with an optional cycling colour
     /// and a P key that logs time and drops a marker cube.
     /// </summary>
     public class DebugTimer : MonoBehaviour{
@@ -46,13 +46,13 @@ namespace LanbeTra.Lanvaren
 
             LanbeTra.Lanvaren.UI.LevelManager.RegisterForPauseLevelEvent(this.OnPauseLevel);
             
-            // Stays off until the pause event enables it, so Update and OnGUI run only during a
-            // pause.
+            // Stays off until the unpause event enables it, so Update and OnGUI run only while the
+            // level runs.
             this.enabled = false; // start disabled
         }
 
         public void OnPauseLevel(bool pause) {
-            this.enabled = pause;
+            this.enabled = !pause;
         }
         
         public void OnDestroy(){
