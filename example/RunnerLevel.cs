@@ -24,7 +24,7 @@ namespace Example
 
             Box("Ground", w, 20, new Vector2(60, -1), new Vector2(320, 2), 0);
             Box("Slope", w, 20, new Vector2(44.739f, 2.48f), new Vector2(20, 2), 20);
-            Box("Platform", w, 20, new Vector2(61.897f, 5.84f), new Vector2(16.206f, 2), 0);
+            Box("Platform", w, 20, new Vector2(61.897f, 3.42f), new Vector2(16.206f, 6.84f), 0);
             Box("LowCeiling", w, 20, new Vector2(-24, 2.9f), new Vector2(12, 2.2f), 0);
             Box("HighCeiling", w, 20, new Vector2(-55, 15), new Vector2(30, 2), 0);
             Box("DeathZone", w, 13, new Vector2(-85, 1.5f), new Vector2(2, 3), 0).isTrigger = true;
@@ -54,14 +54,13 @@ namespace Example
             feedback.clockPrefab = Effect("ClockEffect", true);
             feedback.timeOutPrefab = Effect("TimeOutEffect", true);
             effects.SetActive(true);
-            CollectibleSoundInterface sounds = Inactive<CollectibleSoundInterface>("CollectibleSounds", w);
-            sounds.gameObject.AddComponent<AudioSource>();
-            sounds.gameObject.AddComponent<AudioSource>();
-            sounds.gameObject.AddComponent<AudioSource>();
+            GameObject collect = Engine.Inactive("CollectibleSounds", w);
+            CollectibleSoundInterface sounds = collect.AddComponent<CollectibleSoundInterface>();
+            for (int i = 0; i < 3; i++) { collect.AddComponent<AudioSource>(); }
             sounds.SND1 = Clips("collect", 1);
             sounds.SND2 = Clips("sparkle", 1);
             sounds.randomHappySounds = Clips("happy", 2);
-            sounds.gameObject.SetActive(true);
+            collect.SetActive(true);
 
             CharacterControl runner = BuildRunnerAvatar(w);
             BuildRunnerCamera(w, runner.transform);
@@ -157,8 +156,9 @@ namespace Example
             GameObject go = Engine.Inactive(name, parent);
             go.transform.position = position;
             go.AddComponent<SpriteRenderer>();
-            go.AddComponent<CircleCollider2D>().isTrigger = true;
-            go.GetComponent<CircleCollider2D>().radius = 0.75f;
+            CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
+            circle.isTrigger = true;
+            circle.radius = 0.75f;
             T item = go.AddComponent<T>();
             go.SetActive(true);
             return item;
@@ -195,11 +195,6 @@ namespace Example
             go.transform.localPosition = new Vector3(x, y, 0);
             go.SetActive(true);
             return go.transform;
-        }
-
-        private static T Inactive<T>(string name, Transform parent) where T : Component
-        {
-            return Engine.Inactive(name, parent).AddComponent<T>();
         }
 
         private static AudioClip[] Clips(string name, int count)
