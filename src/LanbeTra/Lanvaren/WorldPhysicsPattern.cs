@@ -13,7 +13,7 @@ namespace LanbeTra.Lanvaren
 
 		/// <summary>
 		/// The gravity a mode's WorldPhysics sets from its PropertyCenter (Runner: positive
-		/// downward; Hopter: negative, as an upward lift); Unity's strength until then.
+		/// downward; Hopter: negative, upward being positive there); Unity's strength until then.
 		/// </summary>
 		public static float acceleration_gravity = 9.81f;
 
