@@ -68,7 +68,7 @@ namespace LanbeTra.Lanvaren.Floater
 		public override void Start()
 		{
 			base.Start();
-            InputControl.SorgenGame = Lanvaren.UI.SorgenGameType.Floater;
+            InputControl.SorgenGame = Lanvaren.SorgenGameType.Floater;
             
             _cam = CameraGameControlPattern.GameCam;
 			if (debug && null == _cam)
