@@ -337,9 +337,9 @@ namespace LanbeTra.Lanvaren.Floater
 		}
 		if (_water_ctrl != null)
 		{
-			// The velocity grows by accel * deltaTime per call and is only capped after leaving
-			// the current. Example: AccelX 10 at deltaTime 0.02 adds 0.2 per call.
-			_velo_water += new Vector2( _water_ctrl.AccelX, _water_ctrl.AccelY ) * Time.deltaTime;
+			// The velocity grows by accel * deltaTime per call, capped at _velo_water_max. Example:
+			// AccelX 10 at deltaTime 0.02 adds 0.2 per call.
+			_velo_water = Vector2.ClampMagnitude(_velo_water + new Vector2( _water_ctrl.AccelX, _water_ctrl.AccelY ) * Time.deltaTime, _velo_water_max);
 		}
 	}
 
