@@ -149,6 +149,11 @@ namespace Example
 
         private static string Format(object value)
         {
+            if (value is Material && (Material)value != null)
+            {
+                var m = (Material)value;
+                return m.name + " offset " + Format(m.mainTextureOffset) + " scale " + Format(m.mainTextureScale);
+            }
             if (value is Object) { return (Object)value == null ? "null" : ((Object)value).name; }
             if (value == null) { return "null"; }
             if (value is float) { return ((float)value).ToString("0.###", CultureInfo.InvariantCulture); }

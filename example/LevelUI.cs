@@ -3,6 +3,7 @@
 // TutorialButton, LeaveButton, TutorialClose, ContinueButton, ...), and the scene's
 // ControllerManager. The managers come from the menu scene, kept across loads.
 using System;
+using LanbeTra.Lanvaren;
 using LanbeTra.Lanvaren.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,6 +38,11 @@ namespace Example
             hud.digits = Digits(21);
             PauseButton("PauseButton", hud.transform, false);
             PauseButton("PausePadButton", hud.transform, true);
+
+            // Each level's countdown; a mode's level may give it another time.
+            GameObject counter = Engine.Inactive("TimeCounter", c);
+            counter.AddComponent<TimeCounter>();
+            counter.SetActive(true);
 
             MenuSlide pause = Slide<MenuSlide>("PauseMenu", CalledMenu.Pause, c);
             MenuCall("ResumeButton", pause.transform, CalledMenu.Hud, true);

@@ -62,6 +62,9 @@ namespace Example
             sounds.randomHappySounds = Clips("happy", 2);
             collect.SetActive(true);
 
+            BuildLevelObjects(w);
+            // 15 s: a straight run ends with about a second left; a turn back at the start runs out.
+            TimeCounter.Instance.levelTime = 15;
             CharacterControl runner = BuildRunnerAvatar(w);
             BuildRunnerCamera(w, runner.transform);
             GameObject ambient = Engine.Inactive("Ambient", w);

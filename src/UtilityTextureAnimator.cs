@@ -158,8 +158,8 @@ public class UtilityTextureAnimator : MonoBehaviour
 				lastCountedIndex = index;
 			}
 			offsetU += choosenSpriteColumn * tileScale.x ;
-			// Line 0 gives V offset 1; line 1 of 2 lines gives 0.5.
-			offsetV += 1f - choosenSpriteLine * tileScale.y;
+			// Lines count from the top: line 0 of 2 lines gives V offset 0.5, line 1 gives 0.
+			offsetV += 1f - (choosenSpriteLine + 1) * tileScale.y;
 		}else if(currentSprite != showSprite)
 		{
 			if(showSprite != 0)
@@ -178,7 +178,7 @@ public class UtilityTextureAnimator : MonoBehaviour
 			}
 			
 			offsetU += choosenSpriteColumn * tileScale.x ;
-			offsetV += 1f - choosenSpriteLine * tileScale.y;
+			offsetV += 1f - (choosenSpriteLine + 1) * tileScale.y;
 			currentSprite = showSprite;
 		}
 		

@@ -2,9 +2,11 @@ using System;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
+using LanbeTra.GameKit;
 using LanbeTra.Lanvaren.UI;
 using UnityEngine;
 using UnityStandIn;
+using Xunit;
 
 namespace Tests
 {
@@ -68,6 +70,20 @@ namespace Tests
         {
             Run("click PlayButton", "wait 1.5", "click Wheel1", "wait 1", "click Wheel1Play", "wait 1.6");
             Run("wait 10");
+        }
+
+        /// <summary>From the main menu into level 1 (the Runner's), up to the step the level unpauses.</summary>
+        protected void PlayRunner(bool debug)
+        {
+            Start(debug, false, "wait 2", "click PlayButton", "wait 1.5", "click Wheel1", "wait 1", "click Wheel1Play", "wait 8");
+            Until(() => !GameStateManager.pauseGame);
+        }
+
+        /// <summary>Steps the loop until the condition holds (at most 40 s).</summary>
+        protected static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 2000 && !done(); i++) { Engine.Frame(); }
+            Assert.True(done());
         }
 
         protected static T Get<T>(string name)

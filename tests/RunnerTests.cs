@@ -13,20 +13,6 @@ namespace Tests
     /// <summary>The Runner's level (level 1 of the example) played from the main menu.</summary>
     public class RunnerTests : GameTest
     {
-        /// <summary>From the main menu into level 1, up to the step the level unpauses.</summary>
-        private void PlayRunner(bool debug)
-        {
-            Start(debug, false, "wait 2", "click PlayButton", "wait 1.5", "click Wheel1", "wait 1", "click Wheel1Play", "wait 8");
-            Until(() => !GameStateManager.pauseGame);
-        }
-
-        /// <summary>Steps the loop until the condition holds (at most 40 s).</summary>
-        private static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 2000 && !done(); i++) { Engine.Frame(); }
-            Assert.True(done());
-        }
-
         private static CharacterControl Runner
         {
             get { return (CharacterControl)CharacterControlPattern.Instance; }

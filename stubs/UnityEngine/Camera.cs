@@ -76,6 +76,8 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public Vector2 mainTextureScale = new Vector2(1, 1);
 
+        internal Material() { }
+
         public Material(Material source)
         {
             name = source.name;

@@ -163,6 +163,12 @@ namespace UnityStandIn
             return new AudioClip { name = name, length = length };
         }
 
+        /// <summary>A material asset for the scene's renderers.</summary>
+        public static Material Material(string name)
+        {
+            return new Material { name = name };
+        }
+
         /// <summary>An inactive object, to add components to and set their fields before SetActive(true).</summary>
         public static GameObject Inactive(string name, Transform parent)
         {
