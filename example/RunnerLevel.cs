@@ -48,6 +48,9 @@ namespace Example
             Flag("RespawnFlag2", w, -6, false);
 
             BuildLevelFeedback(w);
+            BuildLevelObjects(w);
+            // 15 s: a straight run ends with about a second left; a turn back at the start runs out.
+            TimeCounter.Instance.levelTime = 15;
 
             CharacterControl runner = BuildRunnerAvatar(w);
             BuildRunnerCamera(w, runner.transform);
