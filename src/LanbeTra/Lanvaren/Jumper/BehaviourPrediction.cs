@@ -102,7 +102,7 @@ namespace LanbeTra.Lanvaren.Jumper
 		#endregion
 				
 		//Determines possible collisions in the player-controlled part of the prediction
-		public int GetFramesUntilCollision(Vector2 p_Force, int p_MaxCount, ref Vector2 r_PredictionSurfaceNorm, ref bool r_Sticky, predictionMovingState p_MovingState)
+		public int GetFramesUntilCollision(Vector2 p_Force, int p_MaxCount, out Vector2 r_PredictionSurfaceNorm, out bool r_Sticky, predictionMovingState p_MovingState)
 		{
 			//Local variables
 			int _predictionLengthCounter;
@@ -114,6 +114,8 @@ namespace LanbeTra.Lanvaren.Jumper
 			inputData = new WorldPhysics.InputCollisionData();
 			Vector2 frameTranslation = Vector2.zero;
 			_predictionTranslation = p_Force;
+			r_PredictionSurfaceNorm = Vector2.zero;
+			r_Sticky = false;
 			_predictionObject.transform.position = CharacterControlPattern.Instance.gameObject.transform.position;
 
 			//Prediction loop for x steps
@@ -197,6 +199,7 @@ namespace LanbeTra.Lanvaren.Jumper
 								//Return _predictionLengthCounter if a collider has been hit.
 								if(inputData.hasHitSomething && !inputData.hasHitDeath)
 								{
+									r_Sticky = inputData.stickyLayer;
 						    		return _predictionLengthCounter;
 								}
 							}
