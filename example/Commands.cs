@@ -149,6 +149,7 @@ namespace Example
 
         private static string Format(object value)
         {
+            if (value is Mesh && (Mesh)value != null) { return Format(((Mesh)value).vertices); }
             if (value is Object) { return (Object)value == null ? "null" : ((Object)value).name; }
             if (value == null) { return "null"; }
             if (value is float) { return ((float)value).ToString("0.###", CultureInfo.InvariantCulture); }

@@ -47,6 +47,21 @@ namespace Example
             Flag("RespawnFlag1", w, 0, true);
             Flag("RespawnFlag2", w, -6, false);
 
+            BuildFeedback(w);
+
+            CharacterControl runner = BuildRunnerAvatar(w);
+            BuildRunnerCamera(w, runner.transform);
+            GameObject ambient = Engine.Inactive("Ambient", w);
+            ambient.AddComponent<AudioSourceObject>();
+            ambient.audio.clip = Engine.Clip("wind", 10);
+            ambient.audio.loop = true;
+            ambient.SetActive(true);
+            world.SetActive(true);
+        }
+
+        /// <summary>The level's Effects (the FeedbackManager and its effect prefabs) and CollectibleSounds.</summary>
+        private static void BuildFeedback(Transform w)
+        {
             GameObject effects = Engine.Inactive("Effects", w);
             FeedbackManager feedback = effects.AddComponent<FeedbackManager>();
             feedback.deathZonePrefab = Effect("DeathEffect", true);
@@ -61,15 +76,6 @@ namespace Example
             sounds.SND2 = Clips("sparkle", 1);
             sounds.randomHappySounds = Clips("happy", 2);
             collect.SetActive(true);
-
-            CharacterControl runner = BuildRunnerAvatar(w);
-            BuildRunnerCamera(w, runner.transform);
-            GameObject ambient = Engine.Inactive("Ambient", w);
-            ambient.AddComponent<AudioSourceObject>();
-            ambient.audio.clip = Engine.Clip("wind", 10);
-            ambient.audio.loop = true;
-            ambient.SetActive(true);
-            world.SetActive(true);
         }
 
         /// <summary>The Runner (layer 8): its collider, test points, visuals, sound and effects.</summary>

@@ -3,7 +3,8 @@
 // queries (Raycast, OverlapCircle) against the enabled colliders of active objects, triggers
 // included as Unity's default, and the trigger messages: each physics step a pair of colliders
 // on two objects, one of them a trigger, that starts, keeps or stops overlapping sends
-// OnTriggerEnter2D/Stay2D/Exit2D to the behaviours of both (disabled ones too). A ray that
+// OnTriggerEnter2D/Stay2D/Exit2D to the behaviours of both (disabled ones too); a collider that is
+// disabled leaves its contacts without an Exit, as in Unity 4 (enabled again, it enters anew). A ray that
 // starts inside a collider reports it at distance 0 (Unity 2D's default). Rigidbody2D keeps its
 // settings only: no body is simulated, the game's scripts move everything. Also LayerMask and
 // RaycastHit2D.
@@ -233,7 +234,7 @@ namespace UnityEngine
             }
             foreach (KeyValuePair<Collider2D, Collider2D> pair in old)
             {
-                if (!now.Contains(pair)) { Tell(pair, "OnTriggerExit2D"); }
+                if (!now.Contains(pair) && pair.Key.enabled && pair.Value.enabled) { Tell(pair, "OnTriggerExit2D"); }
             }
         }
 

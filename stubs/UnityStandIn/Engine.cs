@@ -499,17 +499,18 @@ namespace UnityStandIn
             Queue("mouse0", () => { if (down) { Press(Input.MouseCode(0)); } else { Release(Input.MouseCode(0)); } });
         }
 
-        /// <summary>Fingers down at these points, one touch each.</summary>
+        /// <summary>Fingers down at these points, one touch each; the mouse follows the first, as Unity mirrors it.</summary>
         public static void TouchDown(params Vector2[] points)
         {
             Queue("touch", () =>
             {
                 Input.touches.Clear();
                 foreach (Vector2 p in points) { Input.touches.Add(new Touch { position = p, phase = TouchPhase.Began }); }
+                if (points.Length > 0) { Input.mousePosition = points[0]; }
             });
         }
 
-        /// <summary>The first finger moves to the point; the others move with it.</summary>
+        /// <summary>The first finger moves to the point, and the mouse with it; the others move with it.</summary>
         public static void TouchMove(Vector2 to)
         {
             Queue("touch", () =>
@@ -520,6 +521,7 @@ namespace UnityStandIn
                 {
                     Input.touches[i] = new Touch { position = Input.touches[i].position + delta, phase = TouchPhase.Moved };
                 }
+                Input.mousePosition = to;
             });
         }
 
