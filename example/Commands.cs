@@ -154,6 +154,7 @@ namespace Example
                 var m = (Material)value;
                 return m.name + " offset " + Format(m.mainTextureOffset) + " scale " + Format(m.mainTextureScale);
             }
+            if (value is Mesh && (Mesh)value != null) { return Format(((Mesh)value).vertices); }
             if (value is Object) { return (Object)value == null ? "null" : ((Object)value).name; }
             if (value == null) { return "null"; }
             if (value is float) { return ((float)value).ToString("0.###", CultureInfo.InvariantCulture); }
