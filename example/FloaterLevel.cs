@@ -20,12 +20,12 @@ namespace Example
             world.AddComponent<PropertyCenter>();
             world.AddComponent<InputReader>();
 
-            Rock("RockTop", w, 20, new Vector2(145, 23), new Vector2(350, 2));
-            Rock("RockBottom", w, 21, new Vector2(145, -23), new Vector2(350, 2));
-            Rock("RockLeft", w, 20, new Vector2(-31, 0), new Vector2(2, 44));
-            Rock("RockRight", w, 22, new Vector2(321, 0), new Vector2(2, 44));
-            Rock("DeathZone", w, 13, new Vector2(-20, 0), new Vector2(2, 44)).isTrigger = true;
-            BoxCollider2D current = Rock("WaterCurrent", w, 19, new Vector2(105, 0), new Vector2(150, 16));
+            Box("RockTop", w, 20, new Vector2(145, 23), new Vector2(350, 2), 0);
+            Box("RockBottom", w, 21, new Vector2(145, -23), new Vector2(350, 2), 0);
+            Box("RockLeft", w, 20, new Vector2(-31, 0), new Vector2(2, 44), 0);
+            Box("RockRight", w, 22, new Vector2(321, 0), new Vector2(2, 44), 0);
+            Box("DeathZone", w, 13, new Vector2(-20, 0), new Vector2(2, 44), 0).isTrigger = true;
+            BoxCollider2D current = Box("WaterCurrent", w, 19, new Vector2(105, 0), new Vector2(150, 16), 0);
             current.isTrigger = true;
             current.gameObject.AddComponent<WaterCurrentControl>().accelerationWaterCurrent = 60;
             Round<AirBubbleControl>("AirBubble", w, 18, new Vector2(8, 8));
@@ -44,20 +44,7 @@ namespace Example
             end.disappearingDelay = 1f;
             end.levelEndSize = LevelEndCollectible.Size.Big;
 
-            GameObject effects = Engine.Inactive("Effects", w);
-            FeedbackManager feedback = effects.AddComponent<FeedbackManager>();
-            feedback.deathZonePrefab = Burst("DeathEffect");
-            feedback.collectiblePrefab = Burst("StarEffect");
-            feedback.clockPrefab = Burst("ClockEffect");
-            feedback.timeOutPrefab = Burst("TimeOutEffect");
-            effects.SetActive(true);
-            GameObject collectibleSounds = Engine.Inactive("CollectibleSounds", w);
-            CollectibleSoundInterface sounds = collectibleSounds.AddComponent<CollectibleSoundInterface>();
-            for (int i = 0; i < 3; i++) { collectibleSounds.AddComponent<AudioSource>(); }
-            sounds.SND1 = new[] { Engine.Clip("collect", 0.3f) };
-            sounds.SND2 = new[] { Engine.Clip("sparkle", 0.3f) };
-            sounds.randomHappySounds = new[] { Engine.Clip("happy1", 0.3f), Engine.Clip("happy2", 0.3f) };
-            collectibleSounds.SetActive(true);
+            BuildLevelFeedback(w);
 
             BuildSwimmer(w);
             GameObject cam = Engine.Inactive("GameCamera", w);
@@ -96,8 +83,8 @@ namespace Example
             CharacterSoundInterface sound = go.AddComponent<CharacterSoundInterface>();
             sound.loopSound = Engine.Clip("fartloop", 1f);
             sound.shortSounds = new[] { Engine.Clip("fart1", 0.3f), Engine.Clip("fart2", 0.3f) };
-            sound.bounceOffWalls = Sound("BounceSound", go.transform, "bounce");
-            sound.enterWaterCurrent = Sound("CurrentSound", go.transform, "current");
+            sound.bounceOffWalls = Sound("BounceSound", go.transform, "bounce", 0.5f);
+            sound.enterWaterCurrent = Sound("CurrentSound", go.transform, "current", 0.5f);
 
             CharacterControl swimmer = go.AddComponent<CharacterControl>();
             GameObject visuals = Engine.Inactive("FloaterVisuals", go.transform);
@@ -114,18 +101,6 @@ namespace Example
             go.SetActive(true);
         }
 
-        /// <summary>An upright box collider on the layer.</summary>
-        private static BoxCollider2D Rock(string name, Transform parent, int layer, Vector2 center, Vector2 size)
-        {
-            GameObject go = Engine.Inactive(name, parent);
-            go.layer = layer;
-            go.transform.position = center;
-            BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-            box.size = size;
-            go.SetActive(true);
-            return box;
-        }
-
         /// <summary>A round trigger with a sprite on the layer, and its script, its fields still to be set.</summary>
         private static T Round<T>(string name, Transform parent, int layer, Vector2 position) where T : Component
         {
@@ -139,27 +114,6 @@ namespace Example
             T script = go.AddComponent<T>();
             go.SetActive(true);
             return script;
-        }
-
-        /// <summary>An effect prefab: a Feedback, its sound and a particle system under it, ending by itself.</summary>
-        private static GameObject Burst(string name)
-        {
-            GameObject go = Engine.Prefab(name);
-            go.AddComponent<Feedback>().instantStop = true;
-            go.AddComponent<AudioSource>().clip = Engine.Clip(name, 0.5f);
-            GameObject particles = Engine.Inactive("Particles", go.transform);
-            particles.AddComponent<ParticleSystem>().duration = 0.5f;
-            particles.SetActive(true);
-            return go;
-        }
-
-        private static AudioSource Sound(string name, Transform parent, string clip)
-        {
-            GameObject go = Engine.Inactive(name, parent);
-            AudioSource source = go.AddComponent<AudioSource>();
-            source.clip = Engine.Clip(clip, 0.5f);
-            go.SetActive(true);
-            return source;
         }
     }
 }
