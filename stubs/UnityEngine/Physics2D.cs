@@ -4,7 +4,7 @@
 // included as Unity's default, and the trigger messages: each physics step a pair of colliders
 // on two objects, one of them a trigger, that starts, keeps or stops overlapping sends
 // OnTriggerEnter2D/Stay2D/Exit2D to the behaviours of both (disabled ones too); a collider that is
-// disabled leaves its contacts without an Exit, as in Unity 4 (enabled again, it enters anew). A ray that
+// disabled leaves its contacts without an Exit, as in Unity 5 (enabled again, it enters anew). A ray that
 // starts inside a collider reports it at distance 0 (Unity 2D's default). Rigidbody2D keeps its
 // settings only: no body is simulated, the game's scripts move everything. Also LayerMask and
 // RaycastHit2D.
