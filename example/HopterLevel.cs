@@ -121,6 +121,7 @@ namespace Example
         {
             AudioSource source = Point(name, parent, 0, 0).gameObject.AddComponent<AudioSource>();
             source.clip = Engine.Clip(clip, length);
+            source.playOnAwake = false;
             return source;
         }
     }

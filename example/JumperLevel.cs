@@ -99,6 +99,7 @@ namespace Example
             sound.landBounceOff.clip = Engine.Clip("bounce", 0.3f);
             sound.landHoney = go.AddComponent<AudioSource>();
             sound.landHoney.clip = Engine.Clip("honey", 0.5f);
+            sound.landBounceOff.playOnAwake = sound.landHoney.playOnAwake = false;
             sound.compressionShrinking = Engine.Clip("shrink", 0.3f);
             sound.compressionHolding = Engine.Clip("hold", 1f);
             sound.compressionLetGo = Engine.Clip("letgo", 0.3f);

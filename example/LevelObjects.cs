@@ -27,6 +27,7 @@ namespace Example
             addition.addTImeCollider.radius = 0.75f;
             addition.addTimeSound = clock.AddComponent<AudioSource>();
             addition.addTimeSound.clip = Engine.Clip("clock", 0.5f);
+            addition.addTimeSound.playOnAwake = false;
             clock.SetActive(true);
 
             BoxCollider2D trigger = Box("EffectTrigger", w, 0, new Vector2(110, 2), new Vector2(1, 4), 0);

@@ -18,6 +18,8 @@ namespace Example
             BuildControllerManager();
             GameObject canvas = Engine.Inactive("LevelCanvas", null);
             Transform c = canvas.transform;
+            canvas.AddComponent<SceneBackgroundSound>().backgroundSound =
+                (AudioManager.AudioClipsBG)Enum.Parse(typeof(AudioManager.AudioClipsBG), Mode(level).ToString().ToLower());
 
             MenuSlideLevelFade fader = Slide<MenuSlideLevelFade>("LevelFader", CalledMenu.FadeLevel, c);
             Label("LevelName", fader.transform, "Level " + level);

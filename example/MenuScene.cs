@@ -21,6 +21,7 @@ namespace Example
 
             GameObject canvas = Engine.Inactive("MenuCanvas", null);
             Transform c = canvas.transform;
+            canvas.AddComponent<SceneBackgroundSound>();
 
             MenuSlideOBB obb = Slide<MenuSlideOBB>("OBBData", CalledMenu.OBBData, c);
             obb.splitOBB = Android;
@@ -182,6 +183,7 @@ namespace Example
                 GameObject sound = Engine.Inactive(f.Name, go.transform);
                 AudioSource source = sound.AddComponent<AudioSource>();
                 source.clip = Engine.Clip(f.Name, 1f);
+                source.playOnAwake = false;
                 sound.SetActive(true);
                 f.SetValue(audio, source);
             }

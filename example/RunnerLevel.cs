@@ -58,6 +58,7 @@ namespace Example
             ambient.AddComponent<AudioSourceObject>();
             ambient.audio.clip = Engine.Clip("wind", 10);
             ambient.audio.loop = true;
+            ambient.audio.playOnAwake = false;
             ambient.SetActive(true);
             world.SetActive(true);
         }

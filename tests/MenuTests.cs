@@ -163,11 +163,35 @@ namespace Tests
         }
 
         [Fact]
-        public void MusicCrossFadesToTheMenuTrackWhenSoundIsSwitchedBackOn()
+        public void EachSceneAsksForItsMusicAndSoundOffMutesIt()
         {
             StartAtMainMenu();
             AudioSource music = Get<AudioSource>("backgroundSound");
-            Run("click OptionsButton", "wait 1.5", "click SoundButton", "click SoundButton", "wait 0.5");
+            Assert.StartsWith("MENU_", music.clip.name);
+            Assert.True(music.isPlaying);
+            Assert.False(Playing("buttonConfirm"));
+
+            PlayLevel1();
+            Assert.StartsWith("RUN_", music.clip.name);
+            Assert.Equal(0.7f, music.volume, 1);
+            Run("click PauseButton", "wait 0.1", "click LeaveButton", "wait 3");
+            Assert.StartsWith("MENU_", music.clip.name);
+
+            Run("click BundlesBack", "wait 2", "click BundlesBack", "wait 2", "click OptionsButton", "wait 1.5", "click SoundButton");
+            Assert.True(music.mute);
+            Run("click SoundButton", "wait 0.1");
+            Assert.False(music.mute);
+            Assert.True(music.isPlaying);
+        }
+
+        [Fact]
+        public void MusicFadesInWhenSoundIsSwitchedOnAfterALaunchWithSoundOff()
+        {
+            GameProgressData.Sound = false;
+            StartAtMainMenu();
+            AudioSource music = Get<AudioSource>("backgroundSound");
+            Assert.Null(music.clip);
+            Run("click OptionsButton", "wait 1.5", "click SoundButton", "wait 0.5");
             Assert.True(music.volume < 1f);
             Assert.Null(music.clip);
 

@@ -90,6 +90,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEffectPlaysItsSoundEachTimeItShowsMutedWhileSoundIsOff()
+        {
+            PlayRunner(false);
+            Until(() => GameProgressManager.Points == 10);
+            AudioSource effect = Get<AudioSource>("StarEffect(Clone)");
+            Assert.True(effect.isPlaying);
+            Assert.False(effect.mute);
+
+            // The third star's effect is the first one again, back from the pool.
+            AudioManager.SoundOn = false;
+            Until(() => GameProgressManager.Points == 30);
+            Assert.True(effect.isPlaying);
+            Assert.True(effect.mute);
+        }
+
+        [Fact]
         public void TheDeathZoneKillsShowsTheDeathHudAndReloadsTheLevelAndAFlagRecordsItsSpawnPoint()
         {
             PlayRunner(false);
