@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using LanbeTra.ControlFreak;
 using LanbeTra.Lanvaren.UI;
 using UnityEngine;
@@ -11,21 +9,9 @@ using CF = LanbeTra.ControlFreak.ControlFreak;
 
 namespace Tests
 {
-    public class ControlFreakTests : EngineTest
+    public class ControlFreakTests : GameTest
     {
         private const string XBOX = "Controller (XBOX 360 For Windows)";
-
-        /// <summary>ControlFreak's statics as at a fresh start: no maps yet, the first plug check due.</summary>
-        public ControlFreakTests()
-        {
-            const BindingFlags PRIVATE = BindingFlags.NonPublic | BindingFlags.Static;
-            typeof(CF).GetField("lastPlugCheckTime", PRIVATE).SetValue(null, -1f);
-            Array.Clear((Array)typeof(CF).GetField("playerControllers", PRIVATE).GetValue(null));
-            CF.SetPlugCheckInterval(3f);
-            CF.SetPlatformParameters(WindowsVersion.Win8, AndroidVersion.Google, AndroidBTHD.MogaProB);
-            CF.SetDeadzone(DeadzoneType.CircularMap, 0.25f);
-            CF.SetTriggerThreshold(0.1f);
-        }
 
         /// <summary>Plugs the pads and lets the plug check make their maps, as the game's loop does.</summary>
         private static void Plug(params string[] names)
@@ -109,6 +95,7 @@ namespace Tests
         [Fact]
         public void TriggersPassTheirThresholdAndRemapTheirRange()
         {
+            CF.SetDeadzone(DeadzoneType.CircularMap, 0.25f);
             Plug(XBOX);
             Engine.SetAxis("Joy1 Axis 9", 0.55f);
             Engine.SetAxis("Joy1 Axis 10", 0.05f);
@@ -141,7 +128,7 @@ namespace Tests
         [Fact]
         public void ButtonsGoDownStayHeldAndComeUpForTheirOwnPlayer()
         {
-            Example("pad " + XBOX + ", " + XBOX, "wait 0.1");
+            Start(false, false, "pad " + XBOX + ", " + XBOX, "wait 0.1");
 
             Engine.HoldKey((KeyCode)370);
             Engine.Frame();
@@ -156,7 +143,7 @@ namespace Tests
             Assert.True(CF.GetButtonUp(ControllerButton.A, Player.P02));
             Assert.False(CF.GetButton(ControllerButton.A, Player.P02));
 
-            Commands("button 7");
+            Run("button 7");
             Engine.Frame();
             Assert.True(CF.GetButtonDown(ControllerButton.START, Player.P01));
         }
@@ -164,7 +151,7 @@ namespace Tests
         [Fact]
         public void DPadFromAxesGivesDownAndUpEdges()
         {
-            Example("pad " + XBOX, "wait 0.1");
+            Start(false, false, "pad " + XBOX, "wait 0.1");
 
             Engine.SetAxis("Joy1 Axis 7", 1f);
             Engine.Frame();
@@ -179,7 +166,7 @@ namespace Tests
             Assert.Equal(new Vector2(0f, -1f), CF.GetJoystick(ControllerStick.DPad, Player.P01));
 
             // An unknown pad leaves its D-pad type unset: it reads both its axes and its buttons.
-            Commands("pad Some Pad", "axis 5 -1", "wait 3.1");
+            Run("pad Some Pad", "axis 5 -1", "wait 3.1");
             Assert.Equal(-1f, CF.GetAxis(ControllerAxis.DX, Player.P01));
             Engine.HoldKey((KeyCode)(350 + 5));
             Engine.Frame();
@@ -189,7 +176,7 @@ namespace Tests
         [Fact]
         public void ResetInputAxesClearsGhostPressesWhenAMapIsMadeAndOnResetInput()
         {
-            Example("pad " + XBOX, "axis 1 0.9");
+            Start(false, false, "pad " + XBOX, "axis 1 0.9");
             Engine.HoldKey((KeyCode)350);
             Engine.Frame();
             Assert.False(CF.GetButton(ControllerButton.A, Player.P01));
@@ -212,7 +199,7 @@ namespace Tests
         [Fact]
         public void ControllerManagerSwitchesModulesAndTellsOfPlugAndUnplug()
         {
-            Example("wait 0.1");
+            Start(false, false, "wait 0.1");
             GameObject go = Engine.Find("ControllerManager");
             var pad = go.GetComponent<StandaloneInputModule>();
             var touch = go.GetComponent<TouchInputModule>();
@@ -220,39 +207,26 @@ namespace Tests
             Assert.True(touch.enabled);
 
             var events = new List<bool>();
-            ControllerPlugHandler handler = events.Add;
-            ControllerManager.RegisterForControllerPlugEvent(handler);
-            try
-            {
-                string shown = Commands("pad " + XBOX, "axis 1 0.9", "wait 3.1", "show ControllerManager");
-                Assert.Equal(new[] { true }, events);
-                Assert.True(pad.enabled);
-                Assert.False(touch.enabled);
-                Assert.Contains("horizontalAxis = Joy1 Axis 1", shown);
-                Assert.Contains("submitButton = Joy1 Button 0", shown);
+            ControllerManager.RegisterForControllerPlugEvent(events.Add);
+            string shown = Run("pad " + XBOX, "axis 1 0.9", "wait 3.1", "show ControllerManager");
+            Assert.Equal(new[] { true }, events);
+            Assert.True(pad.enabled);
+            Assert.False(touch.enabled);
+            Assert.Contains("horizontalAxis = Joy1 Axis 1", shown);
+            Assert.Contains("submitButton = Joy1 Button 0", shown);
 
-                // A block holds the axes on fake names while the stick stays pushed; centring it
-                // lifts the block.
-                ControllerManager.FlagAxisSelectionBlock(true);
-                Commands("wait 0.5");
-                Assert.Equal("Joy9 Axis 1", pad.horizontalAxis);
-                Commands("axis 1 0", "wait 0.04");
-                Assert.Equal("Joy1 Axis 1", pad.horizontalAxis);
+            // A block holds the axes on fake names while the stick stays pushed; centring it
+            // lifts the block.
+            ControllerManager.FlagAxisSelectionBlock(true);
+            Run("wait 0.5");
+            Assert.Equal("Joy9 Axis 1", pad.horizontalAxis);
+            Run("axis 1 0", "wait 0.04");
+            Assert.Equal("Joy1 Axis 1", pad.horizontalAxis);
 
-                Commands("pad", "wait 3.1");
-                Assert.Equal(new[] { true, false }, events);
-                Assert.False(pad.enabled);
-                Assert.True(touch.enabled);
-            }
-            finally
-            {
-                ControllerManager.UnregisterFromControllerPlugEvent(handler);
-            }
-        }
-
-        private static string Commands(params string[] commands)
-        {
-            return Output(() => { foreach (string c in commands) { global::Example.Commands.Run(c); } });
+            Run("pad", "wait 3.1");
+            Assert.Equal(new[] { true, false }, events);
+            Assert.False(pad.enabled);
+            Assert.True(touch.enabled);
         }
     }
 }

@@ -38,15 +38,5 @@ namespace Tests
             finally { Console.SetOut(old); }
             return writer.ToString();
         }
-
-        /// <summary>Starts the example as the user does, then runs its commands.</summary>
-        protected string Example(params string[] commands)
-        {
-            return Output(() =>
-            {
-                global::Example.Host.Start(dataPath, false, false);
-                foreach (string c in commands) { global::Example.Commands.Run(c); }
-            });
-        }
     }
 }

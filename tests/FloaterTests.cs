@@ -11,22 +11,6 @@ namespace Tests
     /// <summary>The Floater's jobs, played in the example's level 25 from the main menu, then its rules.</summary>
     public class FloaterTests : GameTest
     {
-        /// <summary>Everything unlocked in the options, wheel 4's first level chosen, its tutorial closed; the level still paused.</summary>
-        private void OpenLevel25()
-        {
-            StartAtMainMenu();
-            Run("click OptionsButton", "wait 1.5", "click CheatButton", "click OptionsBack", "wait 1.5", "click PlayButton", "wait 1.5",
-                "key RightArrow", "wait 1.5", "key RightArrow", "wait 1.5", "key RightArrow", "wait 1.5",
-                "click Wheel4", "wait 1.5", "click Wheel4Play", "wait 4", "click TutorialClose");
-        }
-
-        /// <summary>Runs until the HUD has unpaused the level: the swimmer's first step.</summary>
-        private void Play()
-        {
-            for (int i = 0; i < 500 && GameStateManager.pauseGame; i++) { Run("wait 0.02"); }
-            Assert.False(GameStateManager.pauseGame);
-        }
-
         private static Transform Swimmer { get { return Engine.Find("Swimmer").transform; } }
 
         private static float Angle { get { return Swimmer.rotation.eulerAngles.z; } }
@@ -44,8 +28,7 @@ namespace Tests
         [Fact]
         public void WithoutATouchItThrustsForwardAndATouchOrTheMouseTurnsItByTheScreenHalf()
         {
-            OpenLevel25();
-            Play();
+            PlayFirstLevelOfWheel(4, false);
             Run("wait 0.5");
             Assert.True(Swimmer.position.x > 2);
             Assert.Equal(0, Swimmer.position.y, 3);
@@ -70,8 +53,7 @@ namespace Tests
         [Fact]
         public void ItBouncesOffARockWallMirroringItsDriftAndTurningToTheNewDirection()
         {
-            OpenLevel25();
-            Play();
+            PlayFirstLevelOfWheel(4, false);
             Run("touch 300 360", "wait 0.5", "lift");
             CharacterControl swimmer = Get<CharacterControl>("Swimmer");
             Vector2 before = Vector2.zero;
@@ -97,12 +79,11 @@ namespace Tests
         [Fact]
         public void ACurrentPushesWhileInsideUpToItsCapAndThePushFadesAfterLeaving()
         {
-            OpenLevel25();
-            Play();
-            while (Swimmer.position.x < 30) { Run("wait 0.02"); }
+            PlayFirstLevelOfWheel(4, false);
+            Until(() => Swimmer.position.x >= 30);
             Assert.True(Playing("CurrentSound"));
             float most = 0;
-            while (Swimmer.position.x < 180) { most = System.Math.Max(most, SpeedX()); }
+            for (int i = 0; i < 400 && Swimmer.position.x < 180; i++) { most = System.Math.Max(most, SpeedX()); }
             // The swimmer's own 35 and the current's at most 80.
             Assert.InRange(most, 100, 115.01f);
             Run("wait 1");
@@ -112,19 +93,17 @@ namespace Tests
         [Fact]
         public void AnAirBubbleAndAJellyfishReactToTheSwimmer()
         {
-            OpenLevel25();
-            Play();
+            PlayFirstLevelOfWheel(4, false);
             Assert.Contains("Collected Air Bubble.", Run("touch 300 360", "wait 0.5", "lift", "wait 0.5"));
             Run("click PauseButton", "wait 0.1", "click ReplayButton");
-            Play();
+            Until(() => !GameStateManager.pauseGame);
             Assert.Contains("Hit Jellyfish Bouncer.", Run("touch 900 360", "wait 0.5", "lift", "wait 0.5"));
         }
 
         [Fact]
         public void TheCameraFollowsTheSwimmer()
         {
-            OpenLevel25();
-            Play();
+            PlayFirstLevelOfWheel(4, false);
             Run("touch 300 360", "wait 0.3", "lift", "wait 1");
             Vector3 camera = Engine.Find("GameCamera").transform.position;
             Assert.Equal(new Vector3(Swimmer.position.x, Swimmer.position.y, -100), camera);
@@ -134,8 +113,7 @@ namespace Tests
         [Fact]
         public void StarsAndTheLevelEndScoreAndCompleteTheLevel()
         {
-            OpenLevel25();
-            Play();
+            PlayFirstLevelOfWheel(4, false);
             Run("wait 8");
             Assert.Equal(30, GameProgressData.CurrentLevelPoints);
             Assert.True(Open("Congrats"));
@@ -144,15 +122,14 @@ namespace Tests
         [Fact]
         public void TheDeathZoneKillsTheSwimmerAndTheLevelStartsAgain()
         {
-            OpenLevel25();
-            Play();
+            PlayFirstLevelOfWheel(4, false);
             Run("touch 300 360", "wait 1", "lift", "wait 2");
             CharacterControl dead = Get<CharacterControl>("Swimmer");
             Assert.Equal(CharacterControl.AvatarLifeState.Dead, dead.StateLife);
             Assert.True(Visuals.GetBool("Death"));
             Assert.True(GameStateManager.pauseGame);
 
-            Run("wait 3");
+            Run("wait 2.5");
             Assert.True(dead == null);
             Assert.Equal(CharacterControl.AvatarLifeState.Alive, Get<CharacterControl>("Swimmer").StateLife);
             Assert.Equal(Vector3.zero, Swimmer.position);
@@ -186,8 +163,7 @@ namespace Tests
         [Fact]
         public void TheMotionMixesTheDriftWithTheHeading()
         {
-            OpenLevel25();
-            Play();
+            PlayFirstLevelOfWheel(4, false);
             Run("wait 1");
             Swimmer.rotation = Quaternion.Euler(0, 0, 180);
             Vector3 from = Swimmer.position;

@@ -5,12 +5,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class GameKitTests : EngineTest
+    public class GameKitTests : GameTest
     {
         [Fact]
         public void ExampleStartsWithTheBootObjectsAndTheirSettings()
         {
-            string output = Example("scene", "show GameStateManager", "wait 1");
+            string output = Start(false, false, "scene", "show GameStateManager", "wait 1");
 
             Assert.Contains("level 0 (Menu)", output);
             Assert.Contains("  GameStateManager", output);
@@ -23,7 +23,7 @@ namespace Tests
         [Fact]
         public void LoadLevelRecordsOnlyRealLevelsAsCurrent()
         {
-            Example();
+            Start(false, false);
 
             GameStateManager.LoadLevel(5);
             Engine.Frame();

@@ -79,6 +79,24 @@ namespace Tests
             Until(() => !GameStateManager.pauseGame);
         }
 
+        /// <summary>From the start through the cheat (every wheel open) into the first level of the wheel, its tutorial closed, up to the step the level unpauses.</summary>
+        protected void PlayFirstLevelOfWheel(int wheel, bool android)
+        {
+            string click = "click Wheel" + wheel;
+            Start(false, android, "wait 2", "click OptionsButton", "wait 1.5", "click CheatButton", "wait 0.5", "click OptionsBack",
+                  "wait 1.5", "click PlayButton", "wait 1.5", click, "wait 1.5", click, "wait 1.5", click + "Play");
+            Until(() => Open("Tutorial"));
+            Run("click TutorialClose");
+            Until(() => !GameStateManager.pauseGame);
+            Assert.Equal(wheel * 8 - 7, Application.loadedLevel);
+        }
+
+        /// <summary>A swipe to the left: a Runner turns round.</summary>
+        protected void Swipe()
+        {
+            Run("touch 640 360", "wait 0.02", "move 400 360", "wait 0.02", "lift");
+        }
+
         /// <summary>Steps the loop until the condition holds (at most 40 s).</summary>
         protected static void Until(Func<bool> done)
         {

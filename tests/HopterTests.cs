@@ -14,80 +14,67 @@ namespace Tests
     /// <summary>The Hopter's level (wheel 3) in the example, reached from the main menu.</summary>
     public class HopterTests : GameTest
     {
-        private CharacterControl flower;
-
-        /// <summary>From the start through the cheat (all wheels open) into level 17, the level running.</summary>
-        private void PlayHopter(bool android)
+        private static CharacterControl Flower
         {
-            if (android)
-            {
-                Directory.CreateDirectory(Path.Combine(dataPath, "obb"));
-                File.WriteAllText(Path.Combine(dataPath, "obb", "main.1.lanvaren.obb"), "");
-            }
-            Start(false, android, "wait 2", "click OptionsButton", "wait 1.5", "click CheatButton", "wait 0.5", "click OptionsBack",
-                "wait 1.5", "click PlayButton", "wait 1.5", "click Wheel3", "wait 1.5", "click Wheel3", "wait 1.5", "click Wheel3Play",
-                "wait 5", "click TutorialClose", "wait 4");
-            Assert.Equal(17, Application.loadedLevel);
-            Assert.False(GameStateManager.pauseGame);
-            flower = Get<CharacterControl>("Flower");
+            get { return Get<CharacterControl>("Flower"); }
         }
 
         /// <summary>The flower put at a place in the air, then the steps.</summary>
         private void Place(float x, float y, float seconds)
         {
-            flower.transform.position = new Vector3(x, y, 0);
+            Flower.transform.position = new Vector3(x, y, 0);
             Run("wait " + seconds);
         }
 
         [Fact]
         public void ArrowKeysThrustTheFlowerSidewaysWithLiftAndWithoutInputItFallsBack()
         {
-            PlayHopter(false);
-            Assert.Equal(V.Landed, flower.StateV);
+            PlayFirstLevelOfWheel(3, false);
+            Assert.Equal(V.Landed, Flower.StateV);
             Run("key RightArrow", "wait 0.1");
-            Assert.True(flower.VelocityX > 0);
-            Assert.True(flower.VelocityY > 0);
-            Assert.True(flower.transform.position.y > 2.8f);
+            Assert.True(Flower.VelocityX > 0);
+            Assert.True(Flower.VelocityY > 0);
+            Assert.True(Flower.transform.position.y > 2.8f);
             Run("wait 0.8");
-            Assert.Equal(V.Fall, flower.StateV);
-            Assert.True(flower.VelocityY < 0);
+            Assert.Equal(V.Fall, Flower.StateV);
+            Assert.True(Flower.VelocityY < 0);
             Run("wait 2");
-            Assert.Equal(V.Landed, flower.StateV);
-            Assert.InRange(flower.transform.position.y, 2.4f, 2.8f);
+            Assert.Equal(V.Landed, Flower.StateV);
+            Assert.InRange(Flower.transform.position.y, 2.4f, 2.8f);
 
             Run("key LeftArrow", "wait 0.1");
-            Assert.True(flower.VelocityX < 0);
-            Assert.True(flower.VelocityY > 0);
+            Assert.True(Flower.VelocityX < 0);
+            Assert.True(Flower.VelocityY > 0);
             Assert.Empty(Engine.Errors);
         }
 
         [Fact]
         public void LiftAndGravityGoIntoTheVerticalVelocityEachStep()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             // One key frame: lift pulse 10 x 6 with gravity -4 x 6 for one 0.02 s step.
             Engine.PressKey(KeyCode.RightArrow);
             Engine.Frame();
-            Assert.Equal(V.StartOff, flower.StateV);
-            Assert.Equal(0.72f, flower.VelocityY, 4);
-            Assert.Equal(0.24f, flower.VelocityX, 4);
+            Assert.Equal(V.StartOff, Flower.StateV);
+            Assert.Equal(0.72f, Flower.VelocityY, 4);
+            Assert.Equal(0.24f, Flower.VelocityX, 4);
             // No input: the lift falls off by 16 x 6 a second, gravity stays.
             Engine.Frame();
-            Assert.Equal(1.4016f, flower.VelocityY, 4);
+            Assert.Equal(1.4016f, Flower.VelocityY, 4);
             Run("wait 1");
-            float v = flower.VelocityY;
+            float v = Flower.VelocityY;
             Engine.Frame();
-            Assert.Equal(v - 0.48f, flower.VelocityY, 4);
+            Assert.Equal(v - 0.48f, Flower.VelocityY, 4);
             // A falling flower's lift is scaled by the reverse factor (1): the same pulse.
             Engine.PressKey(KeyCode.RightArrow);
             Engine.Frame();
-            Assert.Equal(v - 0.48f + 0.72f, flower.VelocityY, 4);
+            Assert.Equal(v - 0.48f + 0.72f, Flower.VelocityY, 4);
         }
 
         [Fact]
         public void TheReaderTakesAPadBeforeATouchBeforeTheKeysAndKeysOnlyAsTheyGoDown()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             var reader = (InputReader)InputReaderPattern.Instance;
             System.Func<InputContainer> read = () => { var c = new InputContainer(); reader.UpdateInput(c); return c; };
 
@@ -127,67 +114,69 @@ namespace Tests
         [Fact]
         public void OnAndroidTheMouseHeldOnEachHalfThrustsTheFlower()
         {
-            PlayHopter(true);
+            Directory.CreateDirectory(Path.Combine(dataPath, "obb"));
+            File.WriteAllText(Path.Combine(dataPath, "obb", "main.1.lanvaren.obb"), "");
+            PlayFirstLevelOfWheel(3, true);
             Run("mouse 1000 300", "mousedown", "wait 0.5");
-            Assert.True(flower.VelocityX > 0);
-            Assert.True(flower.VelocityY > 0);
+            Assert.True(Flower.VelocityX > 0);
+            Assert.True(Flower.VelocityY > 0);
             Run("mouse 200 300", "wait 0.5", "mouseup");
-            Assert.True(flower.VelocityX < 0);
+            Assert.True(Flower.VelocityX < 0);
             Assert.Empty(Engine.Errors);
         }
 
         [Fact]
         public void TheFlowerBouncesOffFloorCeilingAndWallsWithSoundAndAnimation()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             Animator animator = Get<Animator>("FlowerVisuals");
             Assert.False(Playing("BounceSound"));
 
             Place(0, 12, 1);
-            Assert.Equal(V.Rise, flower.StateV);
+            Assert.Equal(V.Rise, Flower.StateV);
             Assert.True(animator.GetBool("bounceUp"));
             Assert.True(Playing("BounceSound"));
 
             Place(0, 22.5f, 0.04f);
-            Assert.Equal(V.BounceDown, flower.StateV);
-            Assert.Equal(-18, flower.VelocityY);
+            Assert.Equal(V.BounceDown, Flower.StateV);
+            Assert.Equal(-18, Flower.VelocityY);
             Assert.True(animator.GetBool("bounceDown"));
 
             Place(5, 19, 0.1f);
             Place(21.5f, 10, 0.04f);
-            Assert.Equal(H.BounceLeft, flower.StateH);
-            Assert.Equal(-12, flower.VelocityX);
+            Assert.Equal(H.BounceLeft, Flower.StateH);
+            Assert.Equal(-12, Flower.VelocityX);
             Assert.True(animator.GetBool("bounceLeft"));
 
             Place(5, 19, 0.1f);
             Place(-1.5f, 10, 0.04f);
-            Assert.Equal(H.BounceRight, flower.StateH);
-            Assert.Equal(12, flower.VelocityX);
+            Assert.Equal(H.BounceRight, Flower.StateH);
+            Assert.Equal(12, Flower.VelocityX);
             Assert.True(animator.GetBool("bounceRight"));
         }
 
         [Fact]
         public void OnASteepSlopeTheFlowerSlidesDownByTheGravityDriftCapped()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             Place(40, 18, 0.6f);
-            Assert.Equal(V.Landed, flower.StateV);
-            Assert.Equal(H.SlideRight, flower.StateH);
+            Assert.Equal(V.Landed, Flower.StateV);
+            Assert.Equal(H.SlideRight, Flower.StateH);
             // The drift of gravity (24) on 30 degrees is 12, capped at the slide's maximum 0.4 x 6.
             Assert.Equal(12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(30), 4);
             Assert.Equal(-12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(-30), 4);
-            float v = flower.VelocityX;
-            Vector3 from = flower.transform.position;
+            float v = Flower.VelocityX;
+            Vector3 from = Flower.transform.position;
             Engine.Frame();
-            Assert.Equal(v + 2.4f * 0.02f, flower.VelocityX, 4);
-            Vector3 moved = flower.transform.position - from;
+            Assert.Equal(v + 2.4f * 0.02f, Flower.VelocityX, 4);
+            Vector3 moved = Flower.transform.position - from;
             Assert.Equal(-(float)System.Math.Tan(System.Math.PI / 6), moved.y / moved.x, 3);
         }
 
         [Fact]
         public void AWindCurrentPushesByItsAngleAndStrengthAndRaisesTheSpeedCapInside()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             WindCurrentControl wind = Get<WindCurrentControl>("Wind");
             Assert.Equal(0, wind.AccelX, 3);
             Assert.Equal(60, wind.AccelY, 3);
@@ -195,8 +184,8 @@ namespace Tests
             Place(14, 6, 0.1f);
             Assert.True(Playing("WindSound"));
             Run("wait 0.5");
-            Assert.True(flower.VelocityY > 12);
-            Assert.True(flower.VelocityY <= 30);
+            Assert.True(Flower.VelocityY > 12);
+            Assert.True(Flower.VelocityY <= 30);
 
             GameObject gust = Engine.Inactive("Gust", null);
             gust.transform.rotation = Quaternion.Euler(0, 0, 30);
@@ -211,7 +200,7 @@ namespace Tests
         [Fact]
         public void ALeafSpinsUntilTheFlowerTouchesItThenDisappears()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             FlowerLeafControl leaf = Get<FlowerLeafControl>("Leaf");
             Quaternion before = leaf.leafRotate_trans.rotation;
             Run("wait 0.1");
@@ -229,11 +218,11 @@ namespace Tests
         [Fact]
         public void TheCameraFollowsTheFlowerAndZoomsOutWithItsVerticalSpeed()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             Transform cam = Get<Transform>("GameCamera");
             Assert.Equal(-85, cam.position.z);
             Place(-1, 20, 0.7f);
-            Assert.True(flower.VelocityY < -8.5f);
+            Assert.True(Flower.VelocityY < -8.5f);
             Assert.True(cam.position.z < -85);
             Assert.True(cam.position.y > 2.6f);
             Assert.True(cam.position.x < 0);
@@ -242,16 +231,15 @@ namespace Tests
         [Fact]
         public void DeathStarsAndTheLevelEndWorkAsInTheOtherModes()
         {
-            PlayHopter(false);
+            PlayFirstLevelOfWheel(3, false);
             Place(8, 2.6f, 0.1f);
             Assert.Equal(10, GameProgressManager.Points);
 
             Place(-20, -8, 0.1f);
-            Assert.Equal(CharacterControl.AvatarLifeState.Dead, flower.StateLife);
+            Assert.Equal(CharacterControl.AvatarLifeState.Dead, Flower.StateLife);
             Assert.True(GameStateManager.pauseGame);
             Run("wait 2.5");
-            flower = Get<CharacterControl>("Flower");
-            Assert.Equal(new Vector3(0, 2.6f, 0), flower.transform.position);
+            Assert.Equal(new Vector3(0, 2.6f, 0), Flower.transform.position);
             Run("wait 1.5");
             Assert.False(GameStateManager.pauseGame);
 
@@ -263,7 +251,7 @@ namespace Tests
         [Fact]
         public void ThePropertyFileKeepsEveryValueAndAMissingFileKeepsTheInspectorValues()
         {
-            Example("wait 0.1");
+            Start(false, false, "wait 0.1");
             PropertyCenter props = new GameObject("Props").AddComponent<PropertyCenter>();
             props.propertyFileNumber = 3;
             Assert.False(props.RestorePropertiesFromFile());
@@ -289,7 +277,7 @@ namespace Tests
         [Fact]
         public void ThePropertyFileHoldsItsFloatsInOrderWithTheFlagAfterTheWallBounce()
         {
-            Example("wait 0.1");
+            Start(false, false, "wait 0.1");
             PropertyCenter props = new GameObject("Props").AddComponent<PropertyCenter>();
             Assert.True(props.SavePropertiesToFile());
             using (var reader = new BinaryReader(File.OpenRead(Path.Combine(dataPath, "HopterPropertyData0.sorg"))))

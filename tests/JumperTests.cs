@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanbeTra.GameKit;
@@ -14,27 +13,11 @@ namespace Tests
     /// <summary>The Jumper's level (level 9 of the example, wheel 2) played from the main menu.</summary>
     public class JumperTests : GameTest
     {
-        /// <summary>Every wheel unlocked, level 9 started from the menus and its tutorial closed, up to the step the level unpauses.</summary>
-        private void PlayJumper()
-        {
-            Start(false, false, "wait 2", "click OptionsButton", "wait 1.5", "click CheatButton", "wait 0.5", "click OptionsBack",
-                  "wait 1.5", "click PlayButton", "wait 1.5", "key RightArrow", "wait 1.5", "click Wheel2", "wait 1", "click Wheel2Play", "wait 6");
-            Run("click TutorialClose");
-            Until(() => !GameStateManager.pauseGame);
-        }
-
         /// <summary>The level played until the dropped ball has come to rest on the ground.</summary>
         private void PlayJumperAtRest()
         {
-            PlayJumper();
+            PlayFirstLevelOfWheel(2, false);
             Until(() => Ball.State == CharacterControl.AvatarState.Stand);
-        }
-
-        /// <summary>Steps the loop until the condition holds (at most 40 s).</summary>
-        private static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 2000 && !done(); i++) { Engine.Frame(); }
-            Assert.True(done());
         }
 
         private static CharacterControl Ball
@@ -128,7 +111,7 @@ namespace Tests
         public void ThePredictionRunsAheadOfTheBallAndSetsTheAboutToHitAnimationBeforeAContact()
         {
             // The drop: the trigger comes in the last frames before the ground is reached.
-            PlayJumper();
+            PlayFirstLevelOfWheel(2, false);
             Until(() => Animation("aboutToHitSomethingTrigger"));
             Assert.Equal(CharacterControl.AvatarState.Fall, Ball.State);
             int frame = Engine.FrameCount;
@@ -228,7 +211,7 @@ namespace Tests
         [Fact]
         public void ALandingFasterThanTheJumpThresholdBouncesAtTheBounceMultiplierAndASlowerOneStands()
         {
-            PlayJumper();
+            PlayFirstLevelOfWheel(2, false);
             Vector2 landing = Vector2.zero;
             Until(() => { if (Ball.State == CharacterControl.AvatarState.Fall) { landing = Ball.CharacterTranslation; } return Ball.CharacterTranslation.y > 0; });
             Assert.True(landing.magnitude > 6);

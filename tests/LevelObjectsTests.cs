@@ -62,7 +62,7 @@ namespace Tests
         public void RunningOutOfTimePlaysTheTimeUpOnceAndRestartsTheLevel()
         {
             PlayRunner(false);
-            Run("touch 640 360", "wait 0.02", "move 400 360", "wait 0.02", "lift");
+            Swipe();
             Transform runner = Runner;
             MenuSlideHud hud = Get<MenuSlideHud>("Hud");
             Until(() => hud.IsTimeUp);

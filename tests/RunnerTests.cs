@@ -23,11 +23,6 @@ namespace Tests
             get { return Runner.transform.position; }
         }
 
-        private void Swipe()
-        {
-            Run("touch 640 360", "wait 0.02", "move 400 360", "wait 0.02", "lift");
-        }
-
         [Fact]
         public void TheRunnerRunsUpASlopeJumpsTurnsSlidesFlipsAndChangesSpeed()
         {
