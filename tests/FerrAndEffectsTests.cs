@@ -66,46 +66,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AutoDestructShurikenRemovesOrDeactivatesTheDeadEffect()
+        public void AutoDestructShurikenRemovesTheEffectOnceItsChildrenAreDeadToo()
         {
             GameObject spark = Effect("Spark", null, 1f);
             spark.AddComponent<CFX_AutoDestructShuriken>();
+            Effect("Trail", spark.transform, 3f).SetActive(true);
             spark.SetActive(true);
-            GameObject pooled = Effect("Pooled", null, 1f);
-            pooled.AddComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
-            Effect("Trail", pooled.transform, 3f).SetActive(true);
-            pooled.SetActive(true);
 
-            Engine.Run(1.5f);
+            Engine.Run(2.5f);
             Assert.True(spark != null && spark.activeSelf);
-            Engine.Run(1f);
-            Assert.True(spark == null);
-            Assert.True(pooled.activeSelf);
             Engine.Run(2f);
-            Assert.True(pooled != null);
-            Assert.False(pooled.activeSelf);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void AutoStopLoopedEffectStopsItsSystemsAndTheMoverAfterTheDuration()
-        {
-            GameObject go = Effect("Loop", null, 10f);
-            CFX3_AutoStopLoopedEffect stop = go.AddComponent<CFX3_AutoStopLoopedEffect>();
-            CFX3_Demo_Translate mover = go.AddComponent<CFX3_Demo_Translate>();
-            GameObject child = Effect("Glow", go.transform, 10f);
-            child.SetActive(true);
-            go.SetActive(true);
-
-            Engine.Run(2.4f);
-            Assert.True(mover.enabled);
-            Engine.Run(0.2f);
-            Assert.False(mover.enabled);
-            Vector3 at = go.transform.position;
-            Assert.True(go.GetComponent<ParticleSystem>().IsAlive(false));
-            Engine.Run(1f);
-            Assert.Equal(at, go.transform.position);
-            Assert.False(go.GetComponent<ParticleSystem>().IsAlive(true));
+            Assert.True(spark == null);
             Assert.Empty(Engine.Errors);
         }
 

@@ -37,8 +37,8 @@ namespace Tests
             Assert.Equal(2.1f, WorldPhysicsPattern.CalcAccleratedVelocityFramewise(2, 5), 4);
             Assert.Equal(new Vector2(1, 1), WorldPhysicsPattern.Calc2DAcceleratedVelocityFramewise(new Vector2(1, 0), new Vector2(0, 50)));
             Assert.Equal(new Vector2(1, 1).normalized * 5, WorldPhysicsPattern.Calc2DReflectionVector(new Vector2(1, -1).normalized, Vector2.up, 5));
-            Assert.Equal(12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(30), 3);
-            Assert.Equal(-12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(-30), 3);
+            Assert.Equal(12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(30), 4);
+            Assert.Equal(-12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(-30), 4);
             Assert.Equal(-2, WorldPhysicsPattern.CalcVerticalToHorizontalDisplacementOnInclination(45, 2), 3);
             Assert.Equal(2, WorldPhysicsPattern.CalcVerticalToHorizontalDisplacementOnInclination(-45, 2), 3);
         }

@@ -163,8 +163,6 @@ namespace Tests
             Assert.Equal(V.Landed, Flower.StateV);
             Assert.Equal(H.SlideRight, Flower.StateH);
             // The drift of gravity (24) on 30 degrees is 12, capped at the slide's maximum 0.4 x 6.
-            Assert.Equal(12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(30), 4);
-            Assert.Equal(-12, WorldPhysicsPattern.SplitDriftAccelerationFromGravityOnInclination(-30), 4);
             float v = Flower.VelocityX;
             Vector3 from = Flower.transform.position;
             Engine.Frame();

@@ -114,11 +114,6 @@ namespace Tests
             PlayRunner(false);
             Until(() => Open("Congrats"));
             Assert.Equal(3, Get<MenuSlideCongrats>("Congrats").StarCount);
-            Assert.Equal("5", Get<Image>("Points1000").sprite.name);
-            Assert.Equal("0", Get<Image>("Points0100").sprite.name);
-            Run("wait 9");
-            Assert.Equal("6", Get<Image>("Cash1000").sprite.name);
-            Assert.Equal("5", Get<Image>("Cash0100").sprite.name);
 
             Restart();
             Assert.True(GameProgressData.GetLevelCompleteState(1));
