@@ -38,11 +38,6 @@ namespace UnityStandIn
             set { Application.platform = value; }
         }
 
-        public static SystemLanguage Language
-        {
-            set { Application.systemLanguage = value; }
-        }
-
         public static string PersistentDataPath
         {
             set { Application.persistentDataPath = value; }
