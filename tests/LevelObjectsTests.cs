@@ -62,7 +62,7 @@ namespace Tests
         public void RunningOutOfTimePlaysTheTimeUpOnceAndRestartsTheLevel()
         {
             PlayRunner(false);
-            Run("touch 640 360", "wait 0.02", "move 400 360", "wait 0.02", "lift");
+            Swipe();
             Transform runner = Runner;
             MenuSlideHud hud = Get<MenuSlideHud>("Hud");
             Until(() => hud.IsTimeUp);
@@ -127,15 +127,18 @@ namespace Tests
             PlayRunner(false);
             GameObject fountain = Any("Fountain");
             GameObject sparks = Any("Sparks");
+            GameObject glow = Engine.Inactive("Glow", fountain.transform);
+            glow.AddComponent<ParticleSystem>().duration = 10;
+            glow.SetActive(true);
             Assert.False(fountain.activeSelf || sparks.activeSelf);
             Until(() => fountain.activeSelf);
             Assert.True(sparks.activeSelf);
             Assert.True(fountain.GetComponent<ParticleSystem>().IsAlive(false) && sparks.GetComponent<ParticleSystem>().IsAlive(false));
             Run("wait 2.1");
             Assert.True(fountain.activeSelf);
-            Assert.False(fountain.GetComponent<ParticleSystem>().IsAlive(false));
+            Assert.False(fountain.GetComponent<ParticleSystem>().IsAlive(true));
             Assert.Equal(4, fountain.transform.position.y, 1);
-            Assert.False(sparks.activeSelf);
+            Assert.True(sparks != null && !sparks.activeSelf);
             Run("wait 1");
             Assert.False(fountain.activeSelf);
             Assert.Empty(Engine.Errors);

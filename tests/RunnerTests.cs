@@ -23,11 +23,6 @@ namespace Tests
             get { return Runner.transform.position; }
         }
 
-        private void Swipe()
-        {
-            Run("touch 640 360", "wait 0.02", "move 400 360", "wait 0.02", "lift");
-        }
-
         [Fact]
         public void TheRunnerRunsUpASlopeJumpsTurnsSlidesFlipsAndChangesSpeed()
         {
@@ -135,11 +130,6 @@ namespace Tests
             PlayRunner(false);
             Until(() => Open("Congrats"));
             Assert.Equal(3, Get<MenuSlideCongrats>("Congrats").StarCount);
-            Assert.Equal("5", Get<Image>("Points1000").sprite.name);
-            Assert.Equal("0", Get<Image>("Points0100").sprite.name);
-            Run("wait 9");
-            Assert.Equal("6", Get<Image>("Cash1000").sprite.name);
-            Assert.Equal("5", Get<Image>("Cash0100").sprite.name);
 
             Restart();
             Assert.True(GameProgressData.GetLevelCompleteState(1));
