@@ -1,6 +1,7 @@
 // A level's own UI (scenes 1-80): the level fader, the tutorial of its mode, the HUD, the pause
 // menu and the congrats slide, with their buttons (PauseButton, ResumeButton, ReplayButton,
-// TutorialButton, LeaveButton, TutorialClose, ContinueButton, ...), and the scene's
+// TutorialButton, LeaveButton, TutorialClose, ContinueButton, ...), the tutorial's
+// TutorialToggle wired to MenuSlideTutorial.ToggleTutorial, and the scene's
 // ControllerManager. The managers come from the menu scene, kept across loads.
 using System;
 using LanbeTra.Lanvaren;
@@ -24,7 +25,10 @@ namespace Example
 
             MenuSlideTutorial tutorial = Slide<MenuSlideTutorial>("Tutorial", CalledMenu.Tutorial, c);
             tutorial.tutorialType = (TutorialType)Enum.Parse(typeof(TutorialType), Mode(level).ToString());
+            // The scene's toggle is on, as uGUI makes one; its changes go to the slide.
             tutorial.tutorialToggle = Ui("TutorialToggle", tutorial.transform).AddComponent<Toggle>();
+            tutorial.tutorialToggle.isOn = true;
+            tutorial.tutorialToggle.onValueChanged.AddListener(tutorial.ToggleTutorial);
             tutorial.imagesTouch = new[] { Ui("TouchHint", tutorial.transform).AddComponent<Image>() };
             tutorial.textsTouch = new[] { Label("TouchText", tutorial.transform, "Tap to play") };
             tutorial.imagesController = new[] { Ui("PadHint", tutorial.transform).AddComponent<Image>() };

@@ -61,6 +61,27 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTutorialsToggleTurnsItsModesTutorialOffAndThatModesNextLevelGoesToTheHud()
+        {
+            StartAtMainMenu();
+            Run("click PlayButton", "wait 1.5", "click Wheel1", "wait 1", "click Wheel1Play", "wait 5");
+            Assert.True(Open("Tutorial"));
+            Run("click TutorialToggle");
+            Assert.False(Get<Toggle>("TutorialToggle").isOn);
+            Assert.False(GameProgressData.TutorialRunner);
+
+            LevelManager.LoadLevel(2);
+            Run("wait 4.5");
+            Assert.False(Open("Tutorial"));
+            Assert.True(Open("Hud"));
+            LevelManager.LoadLevel(9);
+            Run("wait 4.5");
+            Assert.True(Open("Tutorial"));
+            Assert.True(Get<Toggle>("TutorialToggle").isOn);
+            Assert.False(GameProgressData.TutorialRunner);
+        }
+
+        [Fact]
         public void InALevelThePlayerPausesResumesReplaysAndLeaves()
         {
             StartAtMainMenu();

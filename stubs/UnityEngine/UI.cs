@@ -1,6 +1,9 @@
 // Stand-in for the uGUI parts of UnityEngine.UI: Graphic (Image, Text), Selectable (Toggle).
 // They keep their fields and draw nothing; a Graphic that is enabled is what a pointer hits
-// (Engine.Click), and Select hands OnSelect to the ISelectHandlers on the selected object.
+// (Engine.Click), and Select hands OnSelect to the ISelectHandlers on the selected object. A
+// Toggle flips at a click (the host's pointer-up) or a submit; a change of isOn goes to the
+// listeners of onValueChanged.
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -30,8 +33,33 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerUpHandler, ISubmitHandler
     {
-        public bool isOn { get; set; }
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        private bool on;
+
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                if (on == value) { return; }
+                on = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerUp(PointerEventData eventData)
+        {
+            isOn = !isOn;
+        }
+
+        public void OnSubmit(BaseEventData eventData)
+        {
+            isOn = !isOn;
+        }
     }
 }
