@@ -4,8 +4,13 @@
 // ends in a cliff at x 70, and the LevelEnd at x 200. To the left, reached by a swipe: the second
 // RespawnFlag, a LowCeiling (x -30 to -18, 1.8 above the ground: a wall unless the Runner slides
 // under it), a HighCeiling (x -70 to -40, 14 up: a jump under it flips the Runner onto it) and the
-// DeathZone (layer 13) at x -85. Terrain is on layer 20, the Runner on layer 8; the GameCamera
-// follows the focus points the Runner carries; an Ambient sound plays.
+// DeathZone (layer 13) at x -85. In the levels of wheels 5 and 9 the left holds instead a
+// SlimeZone (layer 26: half speed) at x -20 to -12, the ShiftZoneA (layer 17: terrain A) at x -32,
+// the ShiftZoneToggle (layer 15: A to both and back) 5 to 13 up at x -44 to -36, which only a jump
+// reaches, the Bridge (x -70 to -46, terrain B only, layer 21) with the ShiftZoneB (layer 16: B
+// while inside) over it, and far below the SpaceDeath (layer 11). Terrain is on layer 20, the
+// Runner on layer 8; the GameCamera follows the focus points the Runner carries; an Ambient sound
+// plays.
 using LanbeTra.Lanvaren;
 using LanbeTra.Lanvaren.Runner;
 using UnityEngine;
@@ -22,12 +27,17 @@ namespace Example
             world.AddComponent<PropertyCenter>();
             world.AddComponent<InputReader>();
 
-            Box("Ground", w, 20, new Vector2(60, -1), new Vector2(320, 2), 0);
+            bool branches = level > 8;
+            Box("Ground", w, 20, new Vector2(branches ? 87 : 60, -1), new Vector2(branches ? 266 : 320, 2), 0);
             Box("Slope", w, 20, new Vector2(44.739f, 2.48f), new Vector2(20, 2), 20);
             Box("Platform", w, 20, new Vector2(61.897f, 3.42f), new Vector2(16.206f, 6.84f), 0);
-            Box("LowCeiling", w, 20, new Vector2(-24, 2.9f), new Vector2(12, 2.2f), 0);
-            Box("HighCeiling", w, 20, new Vector2(-55, 15), new Vector2(30, 2), 0);
-            Box("DeathZone", w, 13, new Vector2(-85, 1.5f), new Vector2(2, 3), 0).isTrigger = true;
+            if (branches) { BuildRunnerBranches(w); }
+            else
+            {
+                Box("LowCeiling", w, 20, new Vector2(-24, 2.9f), new Vector2(12, 2.2f), 0);
+                Box("HighCeiling", w, 20, new Vector2(-55, 15), new Vector2(30, 2), 0);
+                Box("DeathZone", w, 13, new Vector2(-85, 1.5f), new Vector2(2, 3), 0).isTrigger = true;
+            }
             BoxCollider2D zone = Box("SpeedZone", w, 26, new Vector2(20, 3), new Vector2(8, 6), 0);
             zone.isTrigger = true;
             zone.gameObject.AddComponent<SpeedZoneControl>();
@@ -60,6 +70,26 @@ namespace Example
             ambient.audio.loop = true;
             ambient.SetActive(true);
             world.SetActive(true);
+        }
+
+        /// <summary>
+        /// The left of the start in the levels of wheels 5 and 9, in place of the ceilings and the
+        /// death zone: the SlimeZone, the ShiftZoneA, the ShiftZoneToggle a jump reaches, the
+        /// Bridge (terrain B only) with the ShiftZoneB over it, and the SpaceDeath below.
+        /// </summary>
+        private static void BuildRunnerBranches(Transform w)
+        {
+            Box("Bridge", w, 21, new Vector2(-58, -1), new Vector2(24, 2), 0);
+            Box("GroundLeft", w, 20, new Vector2(-85, -1), new Vector2(30, 2), 0);
+            BoxCollider2D slime = Box("SlimeZone", w, 26, new Vector2(-16, 3), new Vector2(8, 6), 0);
+            slime.isTrigger = true;
+            SpeedZoneControl slowing = slime.gameObject.AddComponent<SpeedZoneControl>();
+            slowing.speedMultiplierLeft = 0.5f;
+            slowing.speedMultiplierRight = 0.5f;
+            Box("ShiftZoneA", w, 17, new Vector2(-32, 2), new Vector2(2, 4), 0).isTrigger = true;
+            Box("ShiftZoneToggle", w, 15, new Vector2(-40, 9), new Vector2(8, 8), 0).isTrigger = true;
+            Box("ShiftZoneB", w, 16, new Vector2(-63, 2), new Vector2(6, 4), 0).isTrigger = true;
+            Box("SpaceDeath", w, 11, new Vector2(-60, -20), new Vector2(100, 4), 0).isTrigger = true;
         }
 
         /// <summary>A level's effects (FeedbackManager) and collect sounds.</summary>
@@ -125,8 +155,11 @@ namespace Example
             runner._visuals_animator = visuals.AddComponent<Animator>();
             runner._visuals_trans = visuals.transform;
             visuals.SetActive(true);
+            // Made (and awoken) like a pooled effect, then put away until a slide or a zone.
             runner.slidingPfx = Object.Instantiate(Effect("SlideEffect", false), Vector3.zero, Quaternion.identity).GetComponent<Feedback>();
+            runner.slidingPfx.gameObject.SetActive(false);
             runner.speedZonePfx = Object.Instantiate(Effect("SpeedEffect", false), Vector3.zero, Quaternion.identity).GetComponent<Feedback>();
+            runner.speedZonePfx.gameObject.SetActive(false);
             go.SetActive(true);
             return runner;
         }

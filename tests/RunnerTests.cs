@@ -74,6 +74,53 @@ namespace Tests
         }
 
         [Fact]
+        public void ASlimeZoneHalvesTheSpeedTheShiftZonesSwitchTheTerrainAndSpaceRestartsAtOnce()
+        {
+            // Level 33 (wheel 5) holds them to the left of the start.
+            Start(false, false, "wait 2");
+            LevelManager.LoadLevel(33);
+            Until(() => !GameStateManager.pauseGame);
+            Swipe();
+            Until(() => Position.x < -4);
+            float x = Position.x;
+            Run("wait 0.1");
+            float speed = x - Position.x;
+            Until(() => Position.x < -14);
+            x = Position.x;
+            Run("wait 0.1");
+            Assert.Equal(speed / 2, x - Position.x, 1);
+            AudioSource[] sounds = Runner.GetComponents<AudioSource>();
+            Assert.Equal("slime", sounds[1].clip.name);
+            Until(() => sounds[0].clip.name.StartsWith("slimestep"));
+
+            // On terrain A alone it falls through the Bridge (B) into space: the level starts again at once.
+            WorldPhysics physics = Runner.GetComponent<WorldPhysics>();
+            Until(() => Position.x < -34);
+            Assert.Equal(WorldPhysics.Terrain.A, physics.GetCurrentTerrainLayer());
+            CharacterControl fallen = Runner;
+            Until(() => Position.y < -10);
+            Run("wait 0.6");
+            Assert.True(Runner != fallen);
+            Assert.Equal(33, Application.loadedLevel);
+            Assert.Equal(0, Position.x);
+            Assert.False(Get<MenuSlideHud>("Hud").IsDead);
+
+            // A jump through the ShiftZoneToggle gives both back, the ShiftZoneB B alone over the Bridge.
+            Until(() => !GameStateManager.pauseGame);
+            Swipe();
+            physics = Runner.GetComponent<WorldPhysics>();
+            Until(() => Position.x < -35);
+            Run("touch 640 360", "wait 0.04", "lift", "wait 0.2");
+            Assert.Equal(WorldPhysics.Terrain.AB, physics.GetCurrentTerrainLayer());
+            Until(() => Position.x < -62);
+            Assert.Equal(WorldPhysics.Terrain.B, physics.GetCurrentTerrainLayer());
+            Assert.Equal(1.25f, Position.y, 2);
+            Until(() => Position.x < -68);
+            Assert.Equal(WorldPhysics.Terrain.AB, physics.GetCurrentTerrainLayer());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void AStarIsCollectedCountedSoundedShownAndHiddenAfterItsDelay()
         {
             PlayRunner(false);
