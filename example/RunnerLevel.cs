@@ -97,7 +97,11 @@ namespace Example
         {
             GameObject effects = Engine.Inactive("Effects", w);
             FeedbackManager feedback = effects.AddComponent<FeedbackManager>();
+            // A death pauses the level and with it the effect's clock: the effect stays out until
+            // its particles are gone and destroy themselves, and then destroys itself.
             feedback.deathZonePrefab = Effect("DeathEffect", true);
+            feedback.deathZonePrefab.AddComponent<CFX_AutodestructWhenNoChildren>();
+            feedback.deathZonePrefab.GetComponentsInChildren<ParticleSystem>(true)[0].gameObject.AddComponent<CFX_AutoDestructShuriken>();
             feedback.collectiblePrefab = Effect("StarEffect", true);
             feedback.clockPrefab = Effect("ClockEffect", true);
             feedback.timeOutPrefab = Effect("TimeOutEffect", true);
