@@ -143,6 +143,7 @@ namespace Example
             cannon.cannonfiring = Engine.Clip("cannonfire", 0.5f);
             cannon.cannonMisfiring = Engine.Clip("cannonmisfire", 0.5f);
             GameObject pfx = Engine.Inactive(name + "Smoke", go.transform);
+            pfx.transform.localPosition = Vector3.zero;
             pfx.AddComponent<ParticleSystem>().duration = 0.5f;
             cannon.pfxObject = pfx;
             cannon.nodes = new Transform[0];
