@@ -1,11 +1,11 @@
 // A Hopter level (the levels of wheels 3 and 7): the Floor's top is y 0, the Ceiling's bottom
 // y 25, and the Flower (layer 8, a trigger circle of radius 2.8 that rests 2.6 above the floor)
-// starts at x 0. Terrain (floor 20, ceiling 21, walls 22) is in pieces that the flower never
-// touches two at a time: WallLeft (x -5..-3) and WallRight (x 23..25) stand in the air at
-// y 6..14, the Slope (20, 30 degrees, falling to the right) lies in the air from (37, 15.4) to
-// (47.5, 9.4). A Wind current (layer 19) blows up through x 12..16, y 3..15; a Leaf (layer 18)
-// spins at (6, 7); Star1..Star5, the LevelEnd at x 57; the DeathZone (layer 13) lies below the
-// floor's left end (x -32..-8, y -14..-10). The GameCamera follows the flower's focus points.
+// starts at x 0. Terrain (floor 20, ceiling 21, walls 22) is in pieces: WallLeft (x -5..-3) and
+// WallRight (x 23..25) stand in the air at y 6..14, the Slope (20, 30 degrees, falling to the
+// right) runs from (37, 6.2) down to the Floor, its low end (47.5, 0.2) on it. A Wind current
+// (layer 19) blows up through x 12..16, y 3..15; a Leaf (layer 18) spins at (6, 7);
+// Star1..Star5, the LevelEnd at x 57; the DeathZone (layer 13) lies below the floor's left end
+// (x -32..-8, y -14..-10). The GameCamera follows the flower's focus points.
 // The Android build takes the mouse as emulated touch (as its touches reach the mouse).
 using LanbeTra.Lanvaren;
 using LanbeTra.Lanvaren.Hopter;
@@ -27,7 +27,7 @@ namespace Example
             Box("Ceiling", w, 21, new Vector2(25, 26), new Vector2(70, 2), 0);
             Box("WallLeft", w, 22, new Vector2(-4, 10), new Vector2(2, 8), 0);
             Box("WallRight", w, 22, new Vector2(24, 10), new Vector2(2, 8), 0);
-            Box("Slope", w, 20, new Vector2(42, 12), new Vector2(12, 1), -30);
+            Box("Slope", w, 20, new Vector2(42, 2.77f), new Vector2(12, 1), -30);
             Box("DeathZone", w, 13, new Vector2(-20, -12), new Vector2(24, 4), 0).isTrigger = true;
             BoxCollider2D wind = Box("Wind", w, 19, new Vector2(14, 9), new Vector2(12, 4), 90);
             wind.isTrigger = true;

@@ -170,7 +170,7 @@ namespace Tests
         public void OnASteepSlopeTheFlowerSlidesDownByTheGravityDriftCapped()
         {
             PlayHopter(false);
-            Place(40, 18, 0.6f);
+            Place(40, 8.8f, 0.6f);
             Assert.Equal(V.Landed, flower.StateV);
             Assert.Equal(H.SlideRight, flower.StateH);
             // The drift of gravity (24) on 30 degrees is 12, capped at the slide's maximum 0.4 x 6.
@@ -182,6 +182,11 @@ namespace Tests
             Assert.Equal(v + 2.4f * 0.02f, flower.VelocityX, 4);
             Vector3 moved = flower.transform.position - from;
             Assert.Equal(-(float)System.Math.Tan(System.Math.PI / 6), moved.y / moved.x, 3);
+
+            // Off its low end onto the Floor it meets: leaving the slope keeps the floor's contact.
+            Run("wait 3");
+            Assert.Equal(V.Landed, flower.StateV);
+            Assert.InRange(flower.transform.position.y, 2.6f, 2.8f);
         }
 
         [Fact]

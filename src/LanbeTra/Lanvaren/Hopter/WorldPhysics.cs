@@ -39,7 +39,7 @@ namespace LanbeTra.Lanvaren.Hopter
 		#endregion
 		
 		#region VARS_TRIGGER_CHECK
-		private bool					_hasHitTerrain;
+		private int					_hasHitTerrain;
 		#endregion
 		
 		#region DATASTRUCTURES
@@ -123,8 +123,8 @@ namespace LanbeTra.Lanvaren.Hopter
 		
 		#region TRIGGER_BEHAVIOUR
 		/// <summary>
-		/// Terrain contact is a single flag, so when one of two overlapping terrain colliders
-		/// exits, the flag clears even though the other still touches.
+		/// Terrain contact counts the terrain colliders touched, so leaving one of two that meet
+		/// keeps the contact with the other.
 		/// </summary>
 		public void OnTriggerEnter2D(Collider2D c)
 		{
@@ -133,7 +133,7 @@ namespace LanbeTra.Lanvaren.Hopter
 			//Avatar hat Boden erreicht
 			if (_layer == 20 || _layer == 21 || _layer == 22 || _layer == 13)
 			{
-				this._hasHitTerrain = true;
+				this._hasHitTerrain++;
 			}
 		}
 		
@@ -144,7 +144,7 @@ namespace LanbeTra.Lanvaren.Hopter
 			//Avatar hat Boden verlassen
 			if (_layer == 20 || _layer == 21 || _layer == 22 || _layer == 13)
 			{
-				this._hasHitTerrain = false;
+				this._hasHitTerrain--;
 			}
 		}
 
@@ -222,7 +222,7 @@ namespace LanbeTra.Lanvaren.Hopter
 			
 			//Wenn TerrainContact gemeldet wurde, evaluiere die RAYCASTS.
 			//Wenn Spieler also in der Luft ist, wird keine Evaluation betrieben
-			if (this._hasHitTerrain)
+			if (this._hasHitTerrain > 0)
 			{
 				#region FLOOR_AND_CEILLING_COLLISION
 				#region EVAL_FLOOR
