@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AudioSource and AudioClip: nothing is heard; a source keeps its clip,
 // volume, mute, loop and pitch, plays when it is enabled on an active object if playOnAwake is
-// set (Engine.Send), and is playing from Play until Stop or, unless it loops, until its clip's
-// length has passed.
+// set and stops when it is disabled (Engine.Send), and is playing from Play until Stop or,
+// unless it loops, until its clip's length has passed.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object

@@ -292,9 +292,11 @@ namespace UnityStandIn
         /// <summary>Calls the message on a script if it has it; what it throws is logged.</summary>
         internal static void Send(Component target, string message, params object[] args)
         {
-            // A source set to play on awake starts each time it is enabled on an active object.
+            // A source set to play on awake starts each time it is enabled on an active object;
+            // disabled, or its object deactivated, it stops.
             var source = target as AudioSource;
             if (message == "OnEnable" && (object)source != null && source.playOnAwake && source.clip != null) { source.Play(); }
+            if (message == "OnDisable" && (object)source != null) { source.Stop(); }
             if (!(target is MonoBehaviour)) { return; }
             MethodInfo m = FindMethod(target.GetType(), message, args.Length);
             if (m == null) { return; }
