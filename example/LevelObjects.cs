@@ -1,9 +1,9 @@
 // The level objects placed on the Runner's way between the cliff (x 70) and Star5 (x 150): a
 // Clock (x 100, 8 up: a jump from about x 92 takes it; 10 more seconds for the countdown), an
-// EffectTrigger (x 110) that switches on the effects Fountain (rising 2 a second; its emission
-// held back for its first frame, then replayed (CFX_ShurikenThreadFix); its looped emission and
-// its rise stop after 1 s; switched off after 3 s) and Sparks (deactivated once its
-// particles are gone; switched off after 2.5 s), a Lift (x 120-134, terrain whose top rises from
+// EffectTrigger (x 110) that switches on the effects Fountain (a Glow under it; rising 2 a
+// second; its emission held back for its first frame, then replayed (CFX_ShurikenThreadFix); its
+// looped emission, its Glow's and its rise stop after 1 s; switched off after 3 s) and Sparks
+// (deactivated once its particles are gone; switched off after 2.5 s), a Lift (x 120-134, terrain whose top rises from
 // the ground's 0 to 2 and back, waiting 1 s up and 1.25 s down, grinding; on a straight run it
 // lifts the Runner), a Seesaw (x 140, 10 up) turning 30 degrees and back, and behind it all the
 // Background, a 4x2 sprite sheet played at 8 cells a second, and the Clouds, scrolling along U.
@@ -37,6 +37,9 @@ namespace Example
             GameObject fountain = Engine.Inactive("Fountain", w);
             fountain.transform.position = new Vector3(112, 2, 0);
             fountain.AddComponent<ParticleSystem>().duration = 10;
+            GameObject glow = Engine.Inactive("Glow", fountain.transform);
+            glow.AddComponent<ParticleSystem>().duration = 10;
+            glow.SetActive(true);
             fountain.AddComponent<CFX3_AutoStopLoopedEffect>().effectDuration = 1;
             fountain.AddComponent<CFX_ShurikenThreadFix>();
             CFX3_Demo_Translate rise = fountain.AddComponent<CFX3_Demo_Translate>();

@@ -127,9 +127,6 @@ namespace Tests
             PlayRunner(false);
             GameObject fountain = Any("Fountain");
             GameObject sparks = Any("Sparks");
-            GameObject glow = Engine.Inactive("Glow", fountain.transform);
-            glow.AddComponent<ParticleSystem>().duration = 10;
-            glow.SetActive(true);
             Assert.False(fountain.activeSelf || sparks.activeSelf);
             Until(() => fountain.activeSelf);
             Assert.True(sparks.activeSelf);
