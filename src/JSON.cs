@@ -76,10 +76,10 @@ public static class Ferr_JSON {
 		{
 			object temp = fields[i].GetValue(obj);
 			// All numbers become float, so large int or long values lose precision; a null field
-			// reaches ToString and throws.
+			// gives null.
 			if (temp is float || temp is int || temp is double || temp is long)
 				val[fields[i].Name] = Convert.ToSingle(temp);
-			else if (temp is string)
+			else if (temp == null || temp is string)
 				val[fields[i].Name] = (string)temp;
 			else if (temp is bool)
 				val[fields[i].Name] = (bool)temp;

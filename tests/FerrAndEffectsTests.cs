@@ -12,6 +12,7 @@ namespace Tests
             public int level = 3;
             public bool locked = true;
             public Space space = Space.Self;
+            public string note = null;
         }
 
         [Fact]
@@ -45,7 +46,7 @@ namespace Tests
         [Fact]
         public void MakeShallowWritesAnObjectsPublicFields()
         {
-            Assert.Equal("{\"title\":\"Wheel\",\"level\":3,\"locked\":true,\"space\":\"Self\"}", Ferr_JSON.MakeShallow(new Settings()).ToString());
+            Assert.Equal("{\"title\":\"Wheel\",\"level\":3,\"locked\":true,\"space\":\"Self\",\"note\":null}", Ferr_JSON.MakeShallow(new Settings()).ToString());
         }
 
         [Fact]
