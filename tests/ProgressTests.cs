@@ -259,6 +259,7 @@ namespace Tests
             Assert.Equal(0, GameProgressData.GamePoints);
             Assert.True(GameProgressData.GetWheelUnlockedState(1));
             Assert.Equal(saved.Length, new FileInfo(SaveFile).Length);
+            File.Open(SaveFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 
             File.Delete(SaveFile);
             Restart();

@@ -312,8 +312,6 @@ namespace LanbeTra.Lanvaren.UI
 					// The saved int is cast straight to Language, so the enum's numeric values
 					// must stay stable between versions.
 					LanguageManager.CurrentLanguage = GameLanguage;
-					
-					br.Close();
 				}
 				catch(IOException ex)
 				{
@@ -323,6 +321,11 @@ namespace LanbeTra.Lanvaren.UI
 					
 					return newFlag;
 				}			
+				finally
+				{
+					// Closed on a failed read too, so the defaults can be written over the file.
+					br.Close();
+				}
 			}
 			else { newFlag = false; return newFlag; }
 			// no saved game version found: create it. Done by caller.			
