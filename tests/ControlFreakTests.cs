@@ -35,6 +35,8 @@ namespace Tests
             Plug(XBOX);
             Assert.Equal(ControllerMapType.WIN8_XBox360, CF.GetControllerType(Player.P01));
             Assert.Equal("Joy1 Button 0", CF.GetIdentifierButtonConfirm());
+            Plug("PLAYSTATION(R)3 Controller");
+            Assert.Equal("Joy1 Axis 1", CF.GetIdentifierAxisHorizontal());
 
             Plug("Some Pad", "controller (xbox 360 for windows)");
             Assert.Equal(ControllerMapType.Unknown, CF.GetControllerType(Player.P01));
@@ -50,6 +52,8 @@ namespace Tests
             Assert.Equal(ControllerMapType.ANDROID_MogaProB, CF.GetControllerType(Player.P01));
             Assert.Equal("Joy1 Button 1", CF.GetIdentifierButtonCancel());
             Assert.Equal(ControllerMapType.None, CF.GetControllerType(Player.P02));
+            Plug("Xbox 360 Wireless Receiver");
+            Assert.Equal("Joy1 Button 0", CF.GetIdentifierButtonConfirm());
 
             Engine.Platform = RuntimePlatform.OSXPlayer;
             CF.SetPlatformParameters(WindowsVersion.Win8, AndroidVersion.Google, AndroidBTHD.MogaProB);

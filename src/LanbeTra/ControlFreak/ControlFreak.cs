@@ -385,7 +385,7 @@ namespace LanbeTra.ControlFreak {
 				case ControllerMapType.ANDROID_MogaProB: return new Map_ANDROID_MogaProB(mapType, playerIndex, triggerThreshold);
 				// One generic Ouya map serves Android, Windows 7 and Windows 8.
 				case ControllerMapType.ANDROID_Ouya: return new Map_GENERIC_OuyaController(mapType, playerIndex, triggerThreshold);
-				case ControllerMapType.ANDROID_XBox360: return new Map_ANDROID_XBox360(mapType, playerIndex, triggerThreshold);
+				case ControllerMapType.ANDROID_XBox360w: case ControllerMapType.ANDROID_XBox360: return new Map_ANDROID_XBox360(mapType, playerIndex, triggerThreshold);
 				case ControllerMapType.ANDROID_Shield: return new Map_ANDROID_nVidiaShield(mapType, playerIndex, triggerThreshold);
 				case ControllerMapType.ANDROID_SamsungGamePad: return new Map_ANDROID_SamsungGamePad(mapType, playerIndex, triggerThreshold);
 				
@@ -399,12 +399,13 @@ namespace LanbeTra.ControlFreak {
 				case ControllerMapType.WIN8_Ouya: return new Map_GENERIC_OuyaController(mapType, playerIndex, triggerThreshold);
 				case ControllerMapType.WIN8_TMHotasX: return new Map_WIN78_TM_HotasX(mapType, playerIndex, triggerThreshold);
 
+				// The PS3 pads on Windows have no layout of their own: they get the unknown pad's.
+				case ControllerMapType.WIN7_Ps3: case ControllerMapType.WIN8_Ps3: case ControllerMapType.WIN7_MotionInJoy:
 				case ControllerMapType.Unknown: return new Map_UnknownController(mapType, playerIndex, triggerThreshold);
 			}
 
-			// Types with no case above, such as ANDROID_XBox360w, WIN7_Ps3, WIN8_Ps3,
-			// WIN7_MotionInJoy and None, get null. Callers treat a null slot as having no
-			// controller.
+			// Types with no case above, None and those findMapType never gives, get null. Callers
+			// treat a null slot as having no controller.
 			return null;
 		}
 
