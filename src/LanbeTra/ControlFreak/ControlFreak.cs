@@ -178,7 +178,7 @@ namespace LanbeTra.ControlFreak {
 						if (playerControllers[playerCount] == null) {
 							playerControllers[playerCount] = CreateControllerMap(mapTypes[playerCount], playerCount);
 							// clear ghosted zero presses upon reassigning a controller mapping:
-							Input.ResetInputAxes();
+							if (playerControllers[playerCount] != null) { Input.ResetInputAxes(); }
 						} else if (!playerControllers[playerCount].CompareControllerType(mapTypes[playerCount])) {
 							playerControllers[playerCount] = CreateControllerMap(mapTypes[playerCount], playerCount);
 							// clear ghosted zero presses upon reassigning a controller mapping:
