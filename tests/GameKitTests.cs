@@ -75,6 +75,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ACopyFromTheMenuSceneLoadedAgainRemovesItself()
+        {
+            Start(false, false);
+            GameObject copy = Engine.Inactive("GameStateManager", null);
+            copy.AddComponent<BuildPortManager>();
+            copy.AddComponent<GameStateManager>();
+            copy.SetActive(true);
+            Engine.Frame();
+
+            Assert.True(copy == null);
+            Assert.True(Engine.Find("GameStateManager") != null);
+        }
+
+        [Fact]
         public void SwitchSoundStateMutesAndUnmutesTheListener()
         {
             GameSettings.soundOn = true;

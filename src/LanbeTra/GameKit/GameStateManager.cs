@@ -35,9 +35,13 @@ namespace LanbeTra.GameKit {
             // valid across LoadLevel.
             DontDestroyOnLoad(gameObject);
 
-            // The first instance wins, and later copies do not replace _instance.
+            // The first instance wins; a later copy, from its scene loaded again, removes itself.
             if(null == _instance) {
                 _instance = this;
+            }
+            else {
+                Destroy(gameObject);
+                return;
             }
 
             // Stops the screen dimming during play on mobile devices.
