@@ -88,6 +88,7 @@ namespace LanbeTra.GameKit {
         }
 
         public static void ReloadCurrentLevel() {
+            _loadedLevel = _currentLevel;
             Application.LoadLevel(_currentLevel);
         }
 
