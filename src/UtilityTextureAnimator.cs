@@ -160,8 +160,10 @@ public class UtilityTextureAnimator : MonoBehaviour
 			offsetU += choosenSpriteColumn * tileScale.x ;
 			// Lines count from the top: line 0 of 2 lines gives V offset 0.5, line 1 gives 0.
 			offsetV += 1f - (choosenSpriteLine + 1) * tileScale.y;
-		}else if(currentSprite != showSprite)
+		}else if(currentSprite != showSprite || (isScrolling && showSprite != 0))
 		{
+			// A scroll resets the offsets every frame, so the chosen cell is set again each frame;
+			// without one, the cell set on a change stays.
 			if(showSprite != 0)
 			{
 				choosenSpriteLine = 0;

@@ -246,6 +246,11 @@ namespace Tests
             {
                 Assert.Equal(offsets[cell - 1], sheets[cell - 1].renderer.sharedMaterial.mainTextureOffset);
             }
+
+            // Scrolled, the cell stays under the scroll.
+            sheets[0].GetComponent<UtilityTextureAnimator>().isScrolling = true;
+            Engine.Frame();
+            Assert.Equal(0.5f, sheets[0].renderer.sharedMaterial.mainTextureOffset.y);
         }
     }
 }
