@@ -179,8 +179,8 @@ public class UtilityTextureAnimator : MonoBehaviour
 				choosenSpriteColumn = tempStartSprite-1;
 			}
 			
-			offsetU += choosenSpriteColumn * tileScale.x ;
-			offsetV += 1f - (choosenSpriteLine + 1) * tileScale.y;
+			offsetU = choosenSpriteColumn * tileScale.x ;
+			offsetV = 1f - (choosenSpriteLine + 1) * tileScale.y;
 			currentSprite = showSprite;
 		}
 		

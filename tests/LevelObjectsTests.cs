@@ -247,10 +247,12 @@ namespace Tests
                 Assert.Equal(offsets[cell - 1], sheets[cell - 1].renderer.sharedMaterial.mainTextureOffset);
             }
 
-            // Scrolled, the cell stays under the scroll.
+            // Scrolled, the cell stays under the scroll; chosen again, the new cell replaces the last.
             sheets[0].GetComponent<UtilityTextureAnimator>().isScrolling = true;
+            sheets[1].GetComponent<UtilityTextureAnimator>().showSprite = 3;
             Engine.Frame();
             Assert.Equal(0.5f, sheets[0].renderer.sharedMaterial.mainTextureOffset.y);
+            Assert.Equal(offsets[2], sheets[1].renderer.sharedMaterial.mainTextureOffset);
         }
     }
 }
