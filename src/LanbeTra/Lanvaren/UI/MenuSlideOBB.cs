@@ -197,11 +197,13 @@ namespace LanbeTra.Lanvaren.UI
 				if (www.error != null)
 				{
 					if (debugOBB) Debug.Log ("wwww error "+www.error);
+					// The download is offered again, and the file it brings is loaded.
+					loadingStarted = false;
+					ShowDownloadButton(true);
 				}
 				else
 				{
-					// The main menu only opens when the load succeeds; on error the slide stays
-					// open with nothing more happening.
+					// The main menu only opens when the load succeeds.
 					OnContinue ();
 				}
 			}
