@@ -127,12 +127,11 @@ namespace LanbeTra.ControlFreak {
             }
             if(button_A >= 0) {
                 m_button_A = (KeyCode)(button_A + 330 + playerIndex_c*20);
-                // The confirm and cancel names always use joystick 1, whatever the player index.
-                m_buttonConfirm = string.Format("Joy{0} Button {1}",1,button_A);
+                m_buttonConfirm = string.Format("Joy{0} Button {1}",playerIndex_c,button_A);
             }
             if(button_B >= 0) {
                 m_button_B = (KeyCode)(button_B + 330 + playerIndex_c*20);
-                m_buttonCancel = string.Format("Joy{0} Button {1}",1,button_B);
+                m_buttonCancel = string.Format("Joy{0} Button {1}",playerIndex_c,button_B);
             }
             if(button_X >= 0) {
                 m_button_X = (KeyCode)(button_X + 330 + playerIndex_c*20);
@@ -285,11 +284,11 @@ namespace LanbeTra.ControlFreak {
             }
             if(button_A >= 0) {
                 m_button_A = (KeyCode)(button_A + 330 + playerIndex_c*20);
-                m_buttonConfirm = string.Format("Joy{0} Button {1}",1,button_A);
+                m_buttonConfirm = string.Format("Joy{0} Button {1}",playerIndex_c,button_A);
             }
             if(button_B >= 0) {
                 m_button_B = (KeyCode)(button_B + 330 + playerIndex_c*20);
-                m_buttonCancel = string.Format("Joy{0} Button {1}",1,button_B);
+                m_buttonCancel = string.Format("Joy{0} Button {1}",playerIndex_c,button_B);
             }
             if(button_X >= 0) {
                 m_button_X = (KeyCode)(button_X + 330 + playerIndex_c*20);
@@ -433,11 +432,11 @@ namespace LanbeTra.ControlFreak {
             }
             if(button_A >= 0) {
                 m_button_A = (KeyCode)(button_A + 330 + playerIndex_c*20);
-                m_buttonConfirm = string.Format("Joy{0} Button {1}",1,button_A);
+                m_buttonConfirm = string.Format("Joy{0} Button {1}",playerIndex_c,button_A);
             }
             if(button_B >= 0) {
                 m_button_B = (KeyCode)(button_B + 330 + playerIndex_c*20);
-                m_buttonCancel = string.Format("Joy{0} Button {1}",1,button_B);
+                m_buttonCancel = string.Format("Joy{0} Button {1}",playerIndex_c,button_B);
             }
             if(button_X >= 0) {
                 m_button_X = (KeyCode)(button_X + 330 + playerIndex_c*20);
@@ -576,11 +575,11 @@ namespace LanbeTra.ControlFreak {
             }
             if(button_A >= 0) {
                 m_button_A = (KeyCode)(button_A + 330 + playerIndex_c*20);
-                m_buttonConfirm = string.Format("Joy{0} Button {1}",1,button_A);
+                m_buttonConfirm = string.Format("Joy{0} Button {1}",playerIndex_c,button_A);
             }
             if(button_B >= 0) {
                 m_button_B = (KeyCode)(button_B + 330 + playerIndex_c*20);
-                m_buttonCancel = string.Format("Joy{0} Button {1}",1,button_B);
+                m_buttonCancel = string.Format("Joy{0} Button {1}",playerIndex_c,button_B);
             }
             if(button_X >= 0) {
                 m_button_X = (KeyCode)(button_X + 330 + playerIndex_c*20);

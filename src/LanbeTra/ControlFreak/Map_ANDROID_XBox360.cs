@@ -250,13 +250,13 @@ namespace LanbeTra.ControlFreak
                 if (button_A >= 0)
                 {
                     m_button_A = (KeyCode)(330 + (playerIndex + 1) * 20 + button_A);
-                    m_buttonConfirm = "Joy" + 1 + " Button " + button_A;
+                    m_buttonConfirm = "Joy" + n + " Button " + button_A;
                 }
 
                 if (button_B >= 0)
                 {
                     m_button_B = (KeyCode)(330 + (playerIndex + 1) * 20 + button_B);
-                    m_buttonCancel = "Joy" + 1 + " Button " + button_B;
+                    m_buttonCancel = "Joy" + n + " Button " + button_B;
                 }
 
                 if (button_X >= 0)

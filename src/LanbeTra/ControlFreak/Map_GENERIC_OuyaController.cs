@@ -106,12 +106,11 @@ namespace LanbeTra.ControlFreak
 			}
 			if (button_A >= 0) {
 				m_button_A = (KeyCode)(button_A + 330 + player * 20);
-				// Confirm and cancel always name joystick 1, whatever the player slot.
-				m_buttonConfirm = string.Format ("Joy{0} Button {1}", 1, button_A);
+				m_buttonConfirm = string.Format ("Joy{0} Button {1}", player, button_A);
 			}
 			if (button_B >= 0) {
 				m_button_B = (KeyCode)(button_B + 330 + player * 20);
-				m_buttonCancel = string.Format ("Joy{0} Button {1}", 1, button_B);
+				m_buttonCancel = string.Format ("Joy{0} Button {1}", player, button_B);
 			}
 			if (button_X >= 0) {
 				m_button_X = (KeyCode)(button_X + 330 + player * 20);

@@ -115,12 +115,11 @@ namespace LanbeTra.ControlFreak {
 			}
 			if (button_A >= 0) {
 				m_button_A = (KeyCode)(button_A + 330 + (plOffset * 20));
-				// Confirm and cancel always point at joystick 1, not at this player's pad.
-				m_buttonConfirm = string.Format("Joy{0} Button {1}", 1, button_A);
+				m_buttonConfirm = string.Format("Joy{0} Button {1}", plOffset, button_A);
 			}
 			if (button_B >= 0) {
 				m_button_B = (KeyCode)(button_B + 330 + (plOffset * 20));
-				m_buttonCancel = string.Format("Joy{0} Button {1}", 1, button_B);
+				m_buttonCancel = string.Format("Joy{0} Button {1}", plOffset, button_B);
 			}
 			if (button_X >= 0) {
 				m_button_X = (KeyCode)(button_X + 330 + (plOffset * 20));
