@@ -39,12 +39,12 @@ namespace LanbeTra.Lanvaren.UI
 		}
 		
 		/// <summary>
-		/// Refreshes the label, then toggles the sounds, in that order.
+		/// Toggles the sounds, then refreshes the label to the new state.
 		/// </summary>
 		public static void ResetSound()
 		{
-			_instance.SetToogleText();
 			AudioManager.Instance.ToggleSounds();
+			_instance.SetToogleText();
 		}
 		
 		public override void OnPointerUp(PointerEventData p) {
