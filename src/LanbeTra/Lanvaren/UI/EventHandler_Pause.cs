@@ -42,12 +42,12 @@ namespace LanbeTra.Lanvaren.UI
 		}
 		
 		/// <summary>
-		/// The controller image shows when a controller is connected or the build is console-only;
-		/// the touch image shows in the opposite case.
+		/// The controller image shows when a controller is connected, the debug display is on or the
+		/// build is console-only; the touch image shows in the opposite case.
 		/// </summary>
 		private void CheckActivity() {
 			if(isControllerImage) {
-				if(!_isShown && (ControlFreak.ControlFreak.GetControllerConnection() || ControllerManager.Instance.consoleOnlyNoTouch)) {
+				if(!_isShown && (ControlFreak.ControlFreak.GetControllerConnection() || controllerDisplayForDebug || ControllerManager.Instance.consoleOnlyNoTouch)) {
 					_isShown = true;
 					buttonImage.enabled = true;
 					buttonSelectable.interactable = true; 
