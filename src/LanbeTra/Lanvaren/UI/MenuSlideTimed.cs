@@ -13,6 +13,7 @@ namespace LanbeTra.Lanvaren.UI
 		public float stayTimeMax = 3;
 
 		bool _timerIsBlocked = false;
+		IEnumerator _timer;
 
 		protected void BlockTimer(bool block)
 		{
@@ -23,8 +24,11 @@ namespace LanbeTra.Lanvaren.UI
 		{
 			base.SetActive(activate);
 
+			// The timer of an earlier opening stops, so it cannot move on a slide opened again.
+			if (_timer != null) StopCoroutine(_timer);
+			_timer = TimeActivity();
 			// A blocked timer means the slide stays until something else closes it.
-			if (activate && !_timerIsBlocked) StartCoroutine(TimeActivity());
+			if (activate && !_timerIsBlocked) StartCoroutine(_timer);
 		}
 
 		/// <summary>
