@@ -78,6 +78,7 @@ namespace Tests
             Run("pad Controller (XBOX 360 For Windows)", "wait 3.1");
             Assert.True(InputControl.hasControllerConnection);
 
+            Restart();
             Start(false, true, "wait 0.1");
             Assert.False(InputControl.hasMouseKey);
         }
