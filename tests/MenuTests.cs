@@ -203,6 +203,17 @@ namespace Tests
         }
 
         [Fact]
+        public void MusicSwitchedOffWhileTheTrackChangesStartsMuted()
+        {
+            GameProgressData.Sound = false;
+            StartAtMainMenu();
+            AudioSource music = Get<AudioSource>("backgroundSound");
+            Run("click OptionsButton", "wait 1.5", "click SoundButton", "wait 0.5", "click SoundButton", "wait 1.5");
+            Assert.StartsWith("MENU_", music.clip.name);
+            Assert.True(music.mute);
+        }
+
+        [Fact]
         public void DebugToolsShowTheirNumbersLoadLevelsAndPause()
         {
             Start(true, false, "wait 2");

@@ -329,7 +329,7 @@ namespace LanbeTra.Lanvaren
             backgroundSound.clip = _backgroundClip;
             Resources.UnloadUnusedAssets();
 
-            backgroundSound.mute = false;
+            backgroundSound.mute = !_soundsOn;
             backgroundSound.Play();
 
             while (backgroundSound.volume < _volumeMax)
@@ -371,7 +371,7 @@ namespace LanbeTra.Lanvaren
 					// referenced here and can be freed.
 					Resources.UnloadUnusedAssets();
 
-                    backgroundSound.mute = false;
+                    backgroundSound.mute = !_soundsOn;
                     backgroundSound.Play();
 
 					// Ends the fade-out; from the next frame the else branch raises the volume
