@@ -203,6 +203,26 @@ namespace Tests
         }
 
         [Fact]
+        public void MovingTerrainSetOffByItsTriggerWhileTheLevelRunsGrindsAudibly()
+        {
+            GameObject go = Engine.Inactive("Platform", null);
+            MovingTerrain terrain = go.AddComponent<MovingTerrain>();
+            terrain.playSound = true;
+            terrain.grindingSound = Engine.Clip("grinding", 2);
+            terrain.translating = true;
+            terrain.nodes = new[] { new GameObject("Node0").transform, new GameObject("Node1").transform };
+            terrain.nodes[1].position = new Vector3(2, 0, 0);
+            terrain.stopTimers = new float[0];
+            terrain.translationVelocities = new[] { 10f };
+            go.SetActive(true);
+            LevelManager.PauseLevel(false);
+
+            terrain.ToggleComponent(true);
+            AudioSource grinding = go.GetComponent<AudioSource>();
+            Assert.True(grinding.isPlaying && !grinding.mute);
+        }
+
+        [Fact]
         public void ToggleCFX3sSwitchesEachObjectOffAfterItsOwnTime()
         {
             var objects = new GameObject[3];

@@ -71,7 +71,8 @@ namespace LanbeTra.Lanvaren
 		}
 
 		private void Init() {
-			if(playSound && AudioManager.SoundOn) {
+			// Set up once, so Init run again by ToggleComponent leaves the mute to the pause event.
+			if(playSound && AudioManager.SoundOn && _audioSource == null) {
 				_audioSource = gameObject.audio;
 
 				if(_audioSource == null) {
