@@ -51,8 +51,11 @@ namespace LanbeTra.Lanvaren
 
         void Start() {
             // Start moves the character to z 0 and this effect to z -10 at the character's
-            // position.
+            // position, unless GiveFeedback has already placed the effect.
             _characterTrans = CharacterControlPattern.Instance.transform;
+            if(_givingFeedback){
+                return;
+            }
             _characterTrans.position = new Vector3(_characterTrans.position.x, _characterTrans.position.y, 0);
             this.transform.position = new Vector3(_characterTrans.position.x, _characterTrans.position.y, -10);
         }
