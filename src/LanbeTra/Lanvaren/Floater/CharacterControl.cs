@@ -240,7 +240,7 @@ namespace LanbeTra.Lanvaren.Floater
 			Debug.Log("Hit Jellyfish Bouncer.");
 		}
 		// death zones
-		if(otherObjectLayer == 13)
+		if(otherObjectLayer == 13 && _lifeState != AvatarLifeState.Dead)
 		{
 			// Feedback is spawned at z = -3 so it sits in front of the level on the z axis.
 			_feedbackManager.MakeFeedBack(new Vector3(transform.position.x, transform.position.y, -3.0f), Quaternion.identity, FeedBackType.DeathZone);

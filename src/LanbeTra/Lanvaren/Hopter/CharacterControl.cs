@@ -312,7 +312,7 @@ namespace LanbeTra.Lanvaren.Hopter {
                 AddWindForce(c);
             } else if (_collLayer == 23) {
                 //guideRail, do nothing
-            } else if(_collLayer == 13) {
+            } else if(_collLayer == 13 && _lifeState == AvatarLifeState.Alive) {
                 //dead Zone
                 _feedbackManager.MakeFeedBack(new Vector3(this.transform.position.x, this.transform.position.y, -3.0f), Quaternion.identity, FeedBackType.DeathZone);
                 // Die sets the life state to Dead on its first step, so UpdateCharacter stops
