@@ -58,7 +58,7 @@ namespace LanbeTra.Lanvaren.Floater {
 				Debug.Log("CharacterControl Instance not found!");
 			}
 
-			_avatar_trans = _character_ctrl.AvatarTrans;
+			_avatar_trans = (null != _character_ctrl) ? _character_ctrl.AvatarTrans : null;
 			if(null == _avatar_trans) {
 				Debug.Log("Avatar Transform not found!");
 			}

@@ -16,7 +16,7 @@ namespace LanbeTra.Lanvaren.Floater
 			if(null == _instCharacterControl)
 				Debug.Log("CharacterControl Instance not found!");
 			
-			_avatar_trans = _instCharacterControl.AvatarTrans;
+			_avatar_trans = (null != _instCharacterControl) ? _instCharacterControl.AvatarTrans : null;
 			if(null == _avatar_trans)
 				Debug.Log("Avatar Transform not found!");
 		}

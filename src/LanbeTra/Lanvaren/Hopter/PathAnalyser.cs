@@ -27,9 +27,7 @@ namespace LanbeTra.Lanvaren.Hopter
 				Debug.Log("CharacterControl Instance not found!");
 			}
 			
-			// If no CharacterControl exists, this line throws, because the null check above only
-			// logs.
-			this._avatar_trans = _ccInstance.AvatarTrans;
+			this._avatar_trans = (null != _ccInstance) ? _ccInstance.AvatarTrans : null;
 			if(null == _avatar_trans)
 			{
 				Debug.Log("Avatar Transform not found!");

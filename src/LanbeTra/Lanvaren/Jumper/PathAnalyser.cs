@@ -23,7 +23,7 @@ namespace LanbeTra.Lanvaren.Jumper
 				Debug.Log("CharacterControl Instance not found!");
 			}
 			
-			_avatar_trans = cc.AvatarTrans;
+			_avatar_trans = (null != cc) ? cc.AvatarTrans : null;
 			if(null == _avatar_trans){
 				Debug.Log("Avatar Transform not found!");
 			}
