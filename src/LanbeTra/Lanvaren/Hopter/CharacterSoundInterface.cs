@@ -34,11 +34,11 @@ namespace LanbeTra.Lanvaren.Hopter {
             // going until sound is turned back on.
             if (AudioManager.SoundOn) {
                 switch (_soundType) {
-                    case HopterSoundType.bounce : if (this.bounce != null && _play) {if (this.bounce.isPlaying) this.bounce.Stop(); this.bounce.Play();} else if (!_play) { this.bounce.Stop(); } break;
+                    case HopterSoundType.bounce : if (this.bounce != null && _play) {if (this.bounce.isPlaying) this.bounce.Stop(); this.bounce.Play();} else if (!_play && this.bounce != null) { this.bounce.Stop(); } break;
                     // The flag keeps the per-frame fall request from restarting the clip every
                     // frame. Only an explicit stop clears it.
-                    case HopterSoundType.fall : if (this.fall != null && _play && !_isPlayingFall) {this.fall.Play(); _isPlayingFall = true;} else if (!_play) { this.fall.Stop(); _isPlayingFall = false;} break;
-                    case HopterSoundType.enterWindCurrent : if (this.enterWindCurrent != null && _play) {this.enterWindCurrent.Play();} else if (!_play) { this.enterWindCurrent.Stop(); }break;
+                    case HopterSoundType.fall : if (this.fall != null && _play && !_isPlayingFall) {this.fall.Play(); _isPlayingFall = true;} else if (!_play && this.fall != null) { this.fall.Stop(); _isPlayingFall = false;} break;
+                    case HopterSoundType.enterWindCurrent : if (this.enterWindCurrent != null && _play) {this.enterWindCurrent.Play();} else if (!_play && this.enterWindCurrent != null) { this.enterWindCurrent.Stop(); }break;
                 }
             }
         }
