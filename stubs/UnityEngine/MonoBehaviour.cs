@@ -31,6 +31,11 @@ namespace UnityEngine
         {
             Engine.StopRoutine(this, routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopRoutines(this);
+        }
     }
 
     public class YieldInstruction { }

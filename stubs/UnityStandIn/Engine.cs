@@ -391,6 +391,11 @@ namespace UnityStandIn
             routines.RemoveAll(r => r.owner == owner && r.root == e);
         }
 
+        internal static void StopRoutines(MonoBehaviour owner)
+        {
+            routines.RemoveAll(r => r.owner == owner);
+        }
+
         /// <summary>Runs the routine to its next yield and records what it waits for.</summary>
         private static void Advance(Routine r)
         {

@@ -14,10 +14,10 @@ namespace LanbeTra.Lanvaren
 
         public void OnTriggerEnter2D(Collider2D c) {
             // objectTimes must be at least as long as toggableObjects, or the indexing throws;
-            // toggableObjectsLength is not used here.
+            // toggableObjectsLength is not used here. Entering again before the timers end
+            // starts them anew.
+            StopAllCoroutines();
             for (int i = 0; i < toggableObjects.Length; i++) {
-                // Entering again before the timer ends starts a second timer, so the earlier one
-                // can switch the object off first.
                 StartCoroutine(DeactivationDelay(toggableObjects[i], objectTimes[i]));
                 toggableObjects[i].SetActive(true);
             }
