@@ -97,14 +97,16 @@ namespace LanbeTra.Lanvaren.Floater
 					// load as.
 					propulsionInputType = (PropulsionInputType)r.ReadInt32();
 					controlScheme = (ControlScheme)r.ReadInt32();
-			            
-			    		r.Close();
 				}
 				catch(IOException e)
 				{
 					Debug.Log("File reading error!");
 					Debug.Log(e.Message);
 					success = false;
+				}
+				finally
+				{
+					r.Close();
 				}
 			}
 			else

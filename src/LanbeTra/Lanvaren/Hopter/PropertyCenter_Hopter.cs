@@ -130,15 +130,17 @@ namespace LanbeTra.Lanvaren.Hopter
 					this.touchInputSensitivty				= restoreReader.ReadSingle();
 					this.touchInputForce					= restoreReader.ReadSingle();
 					
-					// On an IOException the reader is not closed, and values read before the error
-					// stay applied.
-					restoreReader.Close();
+					// On an IOException values read before the error stay applied.
 				}
 				catch(IOException e)
 				{
 					Debug.Log("File reading error!");
 					Debug.Log(e.Message);
 					restoreReturn = false;
+				}
+				finally
+				{
+					restoreReader.Close();
 				}
 			}
 			else
