@@ -182,6 +182,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ADeathWithinAJumpStopsTheBallWhereItDiesAndItStaysDead()
+        {
+            PlayJumperAtRest();
+            Sling(380, 380);
+            Until(() => Ball.State == CharacterControl.AvatarState.Stand && Position.x > 30);
+            Sling(560, 370);
+            Until(() => GameStateManager.pauseGame);
+            Vector3 death = Position;
+            Run("wait 1");
+            Assert.Equal(CharacterControl.AvatarState.Dead, Ball.State);
+            Assert.Equal(death, Position);
+        }
+
+        [Fact]
         public void StarsAreCollectedOnTheWayAndTheLevelEndCompletesTheLevel()
         {
             PlayJumperAtRest();

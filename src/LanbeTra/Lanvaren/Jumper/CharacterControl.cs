@@ -639,9 +639,10 @@ namespace LanbeTra.Lanvaren.Jumper {
                 if (this.inputData.hasHitDeath) {
                     _duration = 0;
                     this._feedbackManager.MakeFeedBack(new Vector3(transform.position.x, transform.position.y, -3f), Quaternion.identity, FeedBackType.DeathZone);
-                    // _duration is set to 0 so the loop ends after this pass instead of moving on
-                    // through the death zone.
+                    // _duration is set to 0 and the state to Dead, as UpdateCharacter does, so the
+                    // loop ends after the yield instead of moving on through the death zone.
                     StartCoroutine(Die());
+                    this._state = AvatarState.Dead;
                 } else if (inputData.hasHitSomething) {
                     // Reflects the original force, not the current one, with a multiplier of 1, so
                     // a wall hit mid-jump keeps its speed.
@@ -649,6 +650,11 @@ namespace LanbeTra.Lanvaren.Jumper {
                 }
 
                 yield return new WaitForEndOfFrame();
+
+                // A death, found here or by UpdateCharacter, ends the jump where the ball is.
+                if (_state == AvatarState.Dying || _state == AvatarState.Dead) {
+                    break;
+                }
 
                 _ang = Vector2.Angle(Vector2.up, _characterTranslation);
                 _cross = Vector3.Cross(Vector2.up, _characterTranslation);
@@ -678,7 +684,9 @@ namespace LanbeTra.Lanvaren.Jumper {
             // Clearing the swipe keeps the same swipe from starting a second jump once the state
             // is back in Fall.
             this._lastSwipeInput = new Vector2(0f, 0f);
-            _state = AvatarState.Fall;
+            if (_state != AvatarState.Dying && _state != AvatarState.Dead) {
+                _state = AvatarState.Fall;
+            }
             _stillJumping = false;
         }
         #endregion
