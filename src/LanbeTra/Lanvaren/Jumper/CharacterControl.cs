@@ -644,9 +644,9 @@ namespace LanbeTra.Lanvaren.Jumper {
                     StartCoroutine(Die());
                     this._state = AvatarState.Dead;
                 } else if (inputData.hasHitSomething) {
-                    // Reflects the original force, not the current one, with a multiplier of 1, so
-                    // a wall hit mid-jump keeps its speed.
-                    _characterTranslation = ReflectIfRequired(_force, this.inputData.surface_norm, 1f);
+                    // Reflects the current, capped force with a multiplier of 1, so a wall hit
+                    // mid-jump keeps its speed.
+                    _characterTranslation = ReflectIfRequired(_characterTranslation, this.inputData.surface_norm, 1f);
                 }
 
                 yield return new WaitForEndOfFrame();
