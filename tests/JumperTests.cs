@@ -137,6 +137,7 @@ namespace Tests
         public void ACannonCatchesTheBallMovesOrTurnsWithItShowsItsViewAndTheReleaseFiresItAlongTheBarrel()
         {
             PlayJumperAtRest();
+            Assert.Equal("cannonmove", Get<AudioSource>("RotatingCannonSound").clip?.name);
             Vector3 camera = Get<Transform>("GameCamera").position;
             float turn = Get<Transform>("RotatingCannon").rotation.eulerAngles.z;
             JumpIntoTheMovingCannon();

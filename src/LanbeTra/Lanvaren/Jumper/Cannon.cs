@@ -164,6 +164,7 @@ namespace LanbeTra.Lanvaren.Jumper
 				_rotateToAngle = true;
 			}
 			
+			_audioSource = soundObject.GetComponent<AudioSource>();
 			// The move sound starts here only for motion that begins on its own; waiting cannons
 			// start it when the trigger is entered.
 			if((translating && !waitForTriggerToTranslate) || (rotating && !waitForTriggerToRotate))
@@ -199,7 +200,6 @@ namespace LanbeTra.Lanvaren.Jumper
 		void Start()
 		{
 			_characterControl = CharacterControlPattern.Instance as CharacterControl;
-			_audioSource = soundObject.GetComponent<AudioSource>();
 			_audioSource.mute = true;
 			// The component stays disabled until a pause event enables it, so Update and the
 			// coroutines' enabled waits do nothing before that.
