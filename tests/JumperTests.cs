@@ -224,6 +224,24 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutTheArrowAndWithTheBallAsTheAimsStartAFlickJumpsTheWholeDrag()
+        {
+            Start(false, false, "wait 2");
+            LevelManager.LoadLevel(9);
+            Until(() => Engine.Find("JumperLevel") != null);
+            PropertyCenter properties = Get<PropertyCenter>("JumperLevel");
+            properties.showArrow = false;
+            properties.useAvatarAsStart = true;
+            Until(() => Open("Tutorial"));
+            Run("click TutorialClose");
+            Until(() => Ball.State == CharacterControl.AvatarState.Stand);
+            // Pressed on the ball, let go 100 px left and 50 down the next frame, with no frame of moving.
+            Run("mouse 640 360", "mousedown", "wait 0.02", "mouse 540 310", "mouseup", "wait 0.1");
+            Assert.InRange(Ball.CharacterTranslation.magnitude, 14, 15);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void ALandingFasterThanTheJumpThresholdBouncesAtTheBounceMultiplierAndASlowerOneStands()
         {
             PlayFirstLevelOfWheel(2, false);

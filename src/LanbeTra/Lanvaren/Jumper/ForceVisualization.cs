@@ -223,11 +223,11 @@ namespace LanbeTra.Lanvaren.Jumper {
 		/// <param name="jump">If set to <c>true</c> jump.</param>
 		public void UpdateForceVisualization (InputContainer _input_data, bool jump) {
 			
-			// A connected controller hides the arrow on every call, whatever the setting was at
-			// Start.
-			_showArrow = !InputControl.hasControllerConnection;
+			// A connected controller hides the arrow on every call; without one the setting read
+			// at Start holds.
+			bool showArrow = _showArrow && !InputControl.hasControllerConnection;
 
-			if(_showMaterial && _showArrow) {
+			if(_showMaterial && showArrow) {
 				_arrowMesh.Clear();
 				
 				Vector3 swipe = _input_data.firstPos - _input_data.lastPos;
@@ -249,7 +249,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 				_arrow.GetComponent<MeshFilter>().mesh = _arrowMesh;
 				_arrow.GetComponent<MeshRenderer>().material = _forceTexture;
 			} else {
-				if(_showArrow)
+				if(showArrow)
 					Debug.DrawLine(_input_data.firstPos, _input_data.lastPos, Color.red);
 			}
 			

@@ -209,8 +209,9 @@ namespace LanbeTra.Lanvaren.Jumper {
 						_firstInput = _inputPos;
 						_firstPos = _aimCam.ScreenToWorldPoint(new Vector3(_firstInput.x, _firstInput.y, _aimCam.nearClipPlane - _aimCam.transform.position.z));
 					} else if(distance <= _inputTouchRadius || _characterControl.InsideCannon) {
-						//Can be changed to z=0, don't know yet what's better/used
-						_firstPos = new Vector3(_surfaceHitPoint.x, _surfaceHitPoint.y, _aimCam.nearClipPlane - _aimCam.transform.position.z);
+						// At the world z the touch points get from the depth above (the near
+						// plane's), so the clamp measures the drag alone.
+						_firstPos = new Vector3(_surfaceHitPoint.x, _surfaceHitPoint.y, _aimCam.nearClipPlane);
 						
 
 					} else {
