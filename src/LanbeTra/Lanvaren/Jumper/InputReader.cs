@@ -125,6 +125,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 					{
 					
 					
+						_surfaceHitPoint = _characterControl.SurfaceHitPoint;
 						_firstPos = new Vector3(_surfaceHitPoint.x, _surfaceHitPoint.y, _aimCam.nearClipPlane - _aimCam.transform.position.z);
 						if(LXLYInput.magnitude > 0.0f) {
 							// The stick moves the aim point opposite its direction, so the launch
