@@ -166,7 +166,7 @@ namespace LanbeTra.Lanvaren.Runner{
 			// drift it.
 			if(doSlide && !_checkSlideCeiling){
 				wallTestPointCenter_trans.Translate(Vector3.down * 1.0f, Space.Self);
-			}else if(_checkSlideCeiling){
+			}else if(!doSlide && _checkSlideCeiling){
 				wallTestPointCenter_trans.Translate(Vector3.up * 1.0f, Space.Self);
 			}
 			_checkSlideCeiling = doSlide;
