@@ -157,8 +157,8 @@ namespace LanbeTra.Lanvaren.Jumper {
 			}else {
 				// Inside a cannon, x/y and z are smoothed separately at their own speeds.
 				// Otherwise the target is applied at once.
-				_camera_trans.position = Vector3.Lerp(_camera_trans.position, new Vector3(_cameraTargetPos.x, _cameraTargetPos.y,_camera_trans.position.z), Time.fixedDeltaTime * _camChaseSpeedInsideCannon);
-				_camera_trans.position = Vector3.Lerp(_camera_trans.position, new Vector3(_camera_trans.position.x, _camera_trans.position.y,_cameraTargetPos.z), Time.fixedDeltaTime * _zoom_speedInsideCannon);
+				_camera_trans.position = Vector3.Lerp(_camera_trans.position, new Vector3(_cameraTargetPos.x, _cameraTargetPos.y,_camera_trans.position.z), Time.deltaTime * _camChaseSpeedInsideCannon);
+				_camera_trans.position = Vector3.Lerp(_camera_trans.position, new Vector3(_camera_trans.position.x, _camera_trans.position.y,_cameraTargetPos.z), Time.deltaTime * _zoom_speedInsideCannon);
 			}
 			
 		}
