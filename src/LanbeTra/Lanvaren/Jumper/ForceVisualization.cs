@@ -38,6 +38,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 		private int _invisiblePredictions;
 		private int _predictionLength;
 		private int _lastMove;
+		private System.Collections.IEnumerator _prediction;
 		
 		private GameObject[] _debugPoints;
 		private GameObject _arrow;
@@ -256,11 +257,11 @@ namespace LanbeTra.Lanvaren.Jumper {
 			if(_showPrediction) {
 				if(BehaviourPrediction.Instance == null)
 					this.gameObject.AddComponent<BehaviourPrediction>();
-					// On a jump, any running prediction is stopped before a final one starts with
-					// the late-update flag set.
+					// On a jump, the last prediction started while dragging is stopped before a
+					// final one starts with the late-update flag set.
 					if(jump){
 						//Stop Current before updating
-						StopCoroutine(BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,false));
+						if(_prediction != null) StopCoroutine(_prediction);
 						//Start new with late update
 							StartCoroutine(BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,true));
 					}else if(_lastMove>4)
@@ -268,7 +269,8 @@ namespace LanbeTra.Lanvaren.Jumper {
 						
 						// Between jumps the prediction reruns only once _lastMove passes 4, which
 						// cuts raycast work while dragging.
-						StartCoroutine(BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,false));	
+						_prediction = BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,false);
+						StartCoroutine(_prediction);
 						_lastSwipe = _input_data.swipeInput;
 						_lastMove = 0;
 					}else 
