@@ -249,13 +249,12 @@ namespace LanbeTra.Lanvaren.Runner{
 		}
 
 		void Update(){
-			// Fires when the clip's non-null state equals the running flag, so it also fires with
-			// no clip and the flag off.
-			if(!_audioSourceCharacter.isPlaying && (_audioSourceCharacter.clip != null) == _isRunningNormal && _waitForNextStep <= 0.0f){
+			// Steps go on only while a running flag is on and a clip is set.
+			if(!_audioSourceCharacter.isPlaying && _audioSourceCharacter.clip != null && _isRunningNormal && _waitForNextStep <= 0.0f){
 				PlaySound(AudioClips.runNormal);
 				_waitForNextStep = _timeBetweenSteps;
 			}
-			if(!_audioSourceCharacter.isPlaying && (_audioSourceCharacter.clip != null) == _isRunningSlime && _waitForNextStep <= 0.0f){
+			if(!_audioSourceCharacter.isPlaying && _audioSourceCharacter.clip != null && _isRunningSlime && _waitForNextStep <= 0.0f){
 				PlaySound(AudioClips.runSlime);
 				_waitForNextStep = _timeBetweenSteps;
 			}
