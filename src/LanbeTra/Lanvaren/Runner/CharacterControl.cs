@@ -93,6 +93,7 @@ namespace LanbeTra.Lanvaren.Runner
 		private bool             _gravity_isFixedDown;
 
 		private bool             _terrainShift_isEntered;
+		private GameObject       _terrainShift_zone;
 		private bool             _terrainShift_isBlocked;
 
 		private bool             _doSpeedZoneFallOff;
@@ -839,6 +840,7 @@ namespace LanbeTra.Lanvaren.Runner
 
 		void TerrainShiftIn(GameObject zone)
 		{
+			if (!_terrainShift_isEntered) _terrainShift_zone = zone;
 			if (zone.layer == 15 &&
 					!_terrainShift_isEntered) {
 
@@ -891,6 +893,8 @@ namespace LanbeTra.Lanvaren.Runner
 
 		void TerrainShiftOut(GameObject zone)
 		{
+			// Only the exit of the zone that was entered clears it.
+			if (zone != _terrainShift_zone) return;
 			if (zone.layer == 15 &&
 					_terrainShift_isEntered) {
 
