@@ -612,6 +612,8 @@ namespace LanbeTra.Lanvaren.Runner
 
 		void CristalDeath()
 		{
+			// A character already dead does not die again.
+			if (_avatar_lifeState == AvatarLifeState.Dead) return;
 			switch (_avatar_vState) {
 				case AvatarVState.Run:
 				case AvatarVState.CliffOff:
