@@ -163,6 +163,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ACannonThatCatchesTheBallWithinItsJumpKeepsIt()
+        {
+            PlayJumperAtRest();
+            Sling(540, 340);
+            Until(() => Ball.State == CharacterControl.AvatarState.Stand && Position.x > 10);
+            // From below the MovingCannon a jump straight up reaches it within the jump's time.
+            Sling(640, 300);
+            Until(() => Ball.InsideCannon);
+            Run("wait 0.5");
+            Assert.Equal(CharacterControl.AvatarState.InsideCannon, Ball.State);
+        }
+
+        [Fact]
         public void DeathOnLayer13SendsTheBallBackToTheSpawnPointAndReloadsTheLevel()
         {
             PlayJumperAtRest();

@@ -651,8 +651,9 @@ namespace LanbeTra.Lanvaren.Jumper {
 
                 yield return new WaitForEndOfFrame();
 
-                // A death, found here or by UpdateCharacter, ends the jump where the ball is.
-                if (_state == AvatarState.Dying || _state == AvatarState.Dead) {
+                // A death (found here or by UpdateCharacter), a cannon's catch or a stand ends the
+                // jump where the ball is.
+                if (_state != AvatarState.Jump) {
                     break;
                 }
 
@@ -684,7 +685,7 @@ namespace LanbeTra.Lanvaren.Jumper {
             // Clearing the swipe keeps the same swipe from starting a second jump once the state
             // is back in Fall.
             this._lastSwipeInput = new Vector2(0f, 0f);
-            if (_state != AvatarState.Dying && _state != AvatarState.Dead) {
+            if (_state == AvatarState.Jump) {
                 _state = AvatarState.Fall;
             }
             _stillJumping = false;
