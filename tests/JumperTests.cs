@@ -137,6 +137,7 @@ namespace Tests
         public void ACannonCatchesTheBallMovesOrTurnsWithItShowsItsViewAndTheReleaseFiresItAlongTheBarrel()
         {
             PlayJumperAtRest();
+            Assert.Equal("cannonmove", Get<AudioSource>("RotatingCannonSound").clip?.name);
             Vector3 camera = Get<Transform>("GameCamera").position;
             float turn = Get<Transform>("RotatingCannon").rotation.eulerAngles.z;
             JumpIntoTheMovingCannon();
@@ -162,6 +163,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ACannonThatCatchesTheBallWithinItsJumpKeepsIt()
+        {
+            PlayJumperAtRest();
+            Sling(540, 340);
+            Until(() => Ball.State == CharacterControl.AvatarState.Stand && Position.x > 10);
+            // From below the MovingCannon a jump straight up reaches it within the jump's time.
+            Sling(640, 300);
+            Until(() => Ball.InsideCannon);
+            Run("wait 0.5");
+            Assert.Equal(CharacterControl.AvatarState.InsideCannon, Ball.State);
+        }
+
+        [Fact]
         public void DeathOnLayer13SendsTheBallBackToTheSpawnPointAndReloadsTheLevel()
         {
             PlayJumperAtRest();
@@ -179,6 +193,20 @@ namespace Tests
             Assert.Equal(new Vector3(0, 8, 0), Position);
             Until(() => !GameStateManager.pauseGame);
             Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ADeathWithinAJumpStopsTheBallWhereItDiesAndItStaysDead()
+        {
+            PlayJumperAtRest();
+            Sling(380, 380);
+            Until(() => Ball.State == CharacterControl.AvatarState.Stand && Position.x > 30);
+            Sling(560, 370);
+            Until(() => GameStateManager.pauseGame);
+            Vector3 death = Position;
+            Run("wait 1");
+            Assert.Equal(CharacterControl.AvatarState.Dead, Ball.State);
+            Assert.Equal(death, Position);
         }
 
         [Fact]
@@ -206,6 +234,24 @@ namespace Tests
             Run("mouse 641 360", "wait 0.2");
             arrow = Get<MeshFilter>("arrow").mesh.vertices;
             Assert.Equal(1, (arrow[1] - arrow[0]).magnitude, 3);
+        }
+
+        [Fact]
+        public void WithoutTheArrowAndWithTheBallAsTheAimsStartAFlickJumpsTheWholeDrag()
+        {
+            Start(false, false, "wait 2");
+            LevelManager.LoadLevel(9);
+            Until(() => Engine.Find("JumperLevel") != null);
+            PropertyCenter properties = Get<PropertyCenter>("JumperLevel");
+            properties.showArrow = false;
+            properties.useAvatarAsStart = true;
+            Until(() => Open("Tutorial"));
+            Run("click TutorialClose");
+            Until(() => Ball.State == CharacterControl.AvatarState.Stand);
+            // Pressed on the ball, let go 100 px left and 50 down the next frame, with no frame of moving.
+            Run("mouse 640 360", "mousedown", "wait 0.02", "mouse 540 310", "mouseup", "wait 0.1");
+            Assert.InRange(Ball.CharacterTranslation.magnitude, 14, 15);
+            Assert.Empty(Engine.Errors);
         }
 
         [Fact]

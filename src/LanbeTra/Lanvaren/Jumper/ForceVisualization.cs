@@ -38,6 +38,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 		private int _invisiblePredictions;
 		private int _predictionLength;
 		private int _lastMove;
+		private System.Collections.IEnumerator _prediction;
 		
 		private GameObject[] _debugPoints;
 		private GameObject _arrow;
@@ -223,11 +224,11 @@ namespace LanbeTra.Lanvaren.Jumper {
 		/// <param name="jump">If set to <c>true</c> jump.</param>
 		public void UpdateForceVisualization (InputContainer _input_data, bool jump) {
 			
-			// A connected controller hides the arrow on every call, whatever the setting was at
-			// Start.
-			_showArrow = !InputControl.hasControllerConnection;
+			// A connected controller hides the arrow on every call; without one the setting read
+			// at Start holds.
+			bool showArrow = _showArrow && !InputControl.hasControllerConnection;
 
-			if(_showMaterial && _showArrow) {
+			if(_showMaterial && showArrow) {
 				_arrowMesh.Clear();
 				
 				Vector3 swipe = _input_data.firstPos - _input_data.lastPos;
@@ -249,18 +250,18 @@ namespace LanbeTra.Lanvaren.Jumper {
 				_arrow.GetComponent<MeshFilter>().mesh = _arrowMesh;
 				_arrow.GetComponent<MeshRenderer>().material = _forceTexture;
 			} else {
-				if(_showArrow)
+				if(showArrow)
 					Debug.DrawLine(_input_data.firstPos, _input_data.lastPos, Color.red);
 			}
 			
 			if(_showPrediction) {
 				if(BehaviourPrediction.Instance == null)
 					this.gameObject.AddComponent<BehaviourPrediction>();
-					// On a jump, any running prediction is stopped before a final one starts with
-					// the late-update flag set.
+					// On a jump, the last prediction started while dragging is stopped before a
+					// final one starts with the late-update flag set.
 					if(jump){
 						//Stop Current before updating
-						StopCoroutine(BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,false));
+						if(_prediction != null) StopCoroutine(_prediction);
 						//Start new with late update
 							StartCoroutine(BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,true));
 					}else if(_lastMove>4)
@@ -268,7 +269,8 @@ namespace LanbeTra.Lanvaren.Jumper {
 						
 						// Between jumps the prediction reruns only once _lastMove passes 4, which
 						// cuts raycast work while dragging.
-						StartCoroutine(BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,false));	
+						_prediction = BehaviourPrediction.Instance.GetPredictedPositions(_input_data, _debugPoints, _deathPredicted, _invisiblePredictions,false);
+						StartCoroutine(_prediction);
 						_lastSwipe = _input_data.swipeInput;
 						_lastMove = 0;
 					}else 
