@@ -362,9 +362,8 @@ namespace LanbeTra.Lanvaren.Jumper
 								_currentPosition = _predictionPositions.Length - 1;
 							} else
 							{
-								// This counter grows by the frame time here but by the fixed step
-								// inside the jump loop.
-								_positionCount += Time.deltaTime;
+								// The counter grows by the simulated step, as in the jump loop.
+								_positionCount += Time.fixedDeltaTime;
 							}
 						}
 					}
