@@ -80,13 +80,13 @@ namespace LanbeTra.ControlFreak {
             m_axis_RY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RY);
             // D-pad axis names are only set for axis-like D-pads. For other kinds the base fields
             // keep whatever value they had.
-            if(dPadType == DPadType.Axis || dPadType == DPadType.LikeAxis) {
+            if(dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
                 m_axis_DX = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DX);
                 m_axis_DY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DY);
             }
             // Trigger axis names are set only when the triggers report as an axis, rocker or
             // axis-like input.
-            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.LikeAxis) {
+            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.Dual) {
                 m_axis_LT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_LT);
                 m_axis_RT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RT);
             }
@@ -241,11 +241,11 @@ namespace LanbeTra.ControlFreak {
             m_axis_LY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_LY);
             m_axis_RX = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RX);
             m_axis_RY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RY);
-            if(dPadType == DPadType.Axis || dPadType == DPadType.LikeAxis) {
+            if(dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
                 m_axis_DX = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DX);
                 m_axis_DY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DY);
             }
-            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.LikeAxis) {
+            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.Dual) {
                 m_axis_LT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_LT);
                 m_axis_RT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RT);
             }
@@ -389,11 +389,11 @@ namespace LanbeTra.ControlFreak {
             m_axis_LY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_LY);
             m_axis_RX = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RX);
             m_axis_RY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RY);
-            if(dPadType == DPadType.Axis || dPadType == DPadType.LikeAxis) {
+            if(dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
                 m_axis_DX = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DX);
                 m_axis_DY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DY);
             }
-            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.LikeAxis) {
+            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.Dual) {
                 m_axis_LT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_LT);
                 m_axis_RT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RT);
             }
@@ -532,11 +532,11 @@ namespace LanbeTra.ControlFreak {
             m_axis_LY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_LY);
             m_axis_RX = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RX);
             m_axis_RY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RY);
-            if(dPadType == DPadType.Axis || dPadType == DPadType.LikeAxis) {
+            if(dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
                 m_axis_DX = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DX);
                 m_axis_DY = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_DY);
             }
-            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.LikeAxis) {
+            if(triggerType == TriggerType.Axis || triggerType == TriggerType.Rocker || triggerType == TriggerType.Dual) {
                 m_axis_LT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_LT);
                 m_axis_RT = string.Format("Joy{0} Axis {1}",playerIndex_c,axis_RT);
             }

@@ -176,7 +176,7 @@ namespace LanbeTra.ControlFreak
 
                 // The D-pad axis names are set only when the D-pad type reads axes. With Button
                 // they stay null, and GetAxis never reads them.
-                if (dPadType == DPadType.Axis || dPadType == DPadType.Both)
+                if (dPadType == DPadType.Axis || dPadType == DPadType.Dual)
                 {
                     m_axis_DX = "Joy" + n + " Axis " + axis_DX;
                     m_axis_DY = "Joy" + n + " Axis " + axis_DY;
@@ -184,7 +184,7 @@ namespace LanbeTra.ControlFreak
 
                 // Rocker also needs the axis names, because GetAxis reads a rocker trigger from
                 // them.
-                if (triggerType == TriggerType.Axis || triggerType == TriggerType.Both || triggerType == TriggerType.Rocker)
+                if (triggerType == TriggerType.Axis || triggerType == TriggerType.Dual || triggerType == TriggerType.Rocker)
                 {
                     m_axis_LT = "Joy" + n + " Axis " + axis_LT;
                     m_axis_RT = "Joy" + n + " Axis " + axis_RT;

@@ -168,14 +168,14 @@ namespace LanbeTra.ControlFreak
 
                 // Under DPadType.Button these names stay null, and GetAxis takes the button branch
                 // instead.
-                if (dPadType == DPadType.Axis || dPadType == DPadType.Both)
+                if (dPadType == DPadType.Axis || dPadType == DPadType.Dual)
                 {
                     m_axis_DX = "Joy" + n + " Axis " + axis_DX;
                     m_axis_DY = "Joy" + n + " Axis " + axis_DY;
                 }
 
                 // The Rocker type reads its trigger values from these same axis names.
-                if (triggerType == TriggerType.Axis || triggerType == TriggerType.Both || triggerType == TriggerType.Rocker)
+                if (triggerType == TriggerType.Axis || triggerType == TriggerType.Dual || triggerType == TriggerType.Rocker)
                 {
                     m_axis_LT = "Joy" + n + " Axis " + axis_LT;
                     m_axis_RT = "Joy" + n + " Axis " + axis_RT;

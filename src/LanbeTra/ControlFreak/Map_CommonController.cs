@@ -415,7 +415,7 @@ namespace LanbeTra.ControlFreak
                     }
                     break;
                 case ControllerAxis.DX:
-                    if (m_dPadType == DPadType.Axis || m_dPadType == DPadType.Both)
+                    if (m_dPadType == DPadType.Axis || m_dPadType == DPadType.Dual)
                     {
                         if (!m_invertDX)
                         {
@@ -439,7 +439,7 @@ namespace LanbeTra.ControlFreak
                     }
                     break;
                 case ControllerAxis.DY:
-                    if (m_dPadType == DPadType.Axis || m_dPadType == DPadType.Both)
+                    if (m_dPadType == DPadType.Axis || m_dPadType == DPadType.Dual)
                     {
                         if (!m_invertDY)
                         {
@@ -464,7 +464,7 @@ namespace LanbeTra.ControlFreak
                     break;
                 // Rocker is not part of this check, because a rocker is handled separately below.
                 case ControllerAxis.LT:
-                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Both)
+                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Dual)
                     {
                         if (!m_rangeLT)
                         {
@@ -505,7 +505,7 @@ namespace LanbeTra.ControlFreak
                     }
                     break;
                 case ControllerAxis.RT:
-                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Both)
+                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Dual)
                     {
                         if (!m_rangeRT)
                         {
@@ -587,7 +587,7 @@ namespace LanbeTra.ControlFreak
                     {
                         return GetCachedButtonEvent (ControllerButton.DU, buttonAction);
                     }
-                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Both)
+                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Dual)
                     {
                         return GetButton (m_button_DU, buttonAction);
                     }
@@ -600,7 +600,7 @@ namespace LanbeTra.ControlFreak
                     {
                         return GetCachedButtonEvent (ControllerButton.DD, buttonAction);
                     }
-                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Both)
+                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Dual)
                     {
                         return GetButton (m_button_DD, buttonAction);
                     }
@@ -613,7 +613,7 @@ namespace LanbeTra.ControlFreak
                     {
                         return GetCachedButtonEvent (ControllerButton.DL, buttonAction);
                     }
-                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Both)
+                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Dual)
                     {
                         return GetButton (m_button_DL, buttonAction);
                     }
@@ -626,7 +626,7 @@ namespace LanbeTra.ControlFreak
                     {
                         return GetCachedButtonEvent (ControllerButton.DR, buttonAction);
                     }
-                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Both)
+                    else if (m_dPadType == DPadType.Button || m_dPadType == DPadType.Dual)
                     {
                         return GetButton (m_button_DR, buttonAction);
                     }
@@ -638,7 +638,7 @@ namespace LanbeTra.ControlFreak
                     // With axis triggers, the Pressed action still reads the live axis against the
                     // threshold. DownFrame and UpFrame, however, return what the last
                     // ScanController call recorded.
-                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Both)
+                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Dual)
                     {
                         return GetCachedButtonEvent (ControllerButton.LT, buttonAction);
                     }
@@ -651,7 +651,7 @@ namespace LanbeTra.ControlFreak
                         break;
                     }
                 case ControllerButton.RT:
-                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Both)
+                    if (m_triggerType == TriggerType.Axis || m_triggerType == TriggerType.Dual)
                     {
                         return GetCachedButtonEvent (ControllerButton.RT, buttonAction);
                     }

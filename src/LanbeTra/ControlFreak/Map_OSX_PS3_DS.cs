@@ -59,11 +59,11 @@ namespace LanbeTra.ControlFreak
 			m_axis_LY = string.Format ("Joy{0} Axis {1}", player, axis_LY);
 			m_axis_RX = string.Format ("Joy{0} Axis {1}", player, axis_RX);
 			m_axis_RY = string.Format ("Joy{0} Axis {1}", player, axis_RY);
-			if (dPadType == DPadType.Axis || dPadType == DPadType.CenteredAxis) {
+			if (dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
 				m_axis_DX = string.Format ("Joy{0} Axis {1}", player, axis_DX);
 				m_axis_DY = string.Format ("Joy{0} Axis {1}", player, axis_DY);
 			}
-			if (triggerType == TriggerType.Axis || triggerType == TriggerType.CenteredAxis || triggerType == TriggerType.Rocker) {
+			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Dual || triggerType == TriggerType.Rocker) {
 				m_axis_LT = string.Format ("Joy{0} Axis {1}", player, axis_LT);
 				m_axis_RT = string.Format ("Joy{0} Axis {1}", player, axis_RT);
 			}

@@ -72,11 +72,11 @@ namespace LanbeTra.ControlFreak {
 			m_axis_RX = string.Format("Joy{0} Axis {1}", plOffset, axis_RX);
 			m_axis_RY = string.Format("Joy{0} Axis {1}", plOffset, axis_RY);
 			// The d-pad is an axis pair here, and invertDY flips its vertical direction.
-			if (dPadType == DPadType.Axis || dPadType == DPadType.Small) {
+			if (dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
 				m_axis_DX = string.Format("Joy{0} Axis {1}", plOffset, axis_DX);
 				m_axis_DY = string.Format("Joy{0} Axis {1}", plOffset, axis_DY);
 			}
-			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Small || triggerType == TriggerType.Rocker) {
+			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Dual || triggerType == TriggerType.Rocker) {
 				m_axis_LT = string.Format("Joy{0} Axis {1}", plOffset, axis_LT);
 				m_axis_RT = string.Format("Joy{0} Axis {1}", plOffset, axis_RT);
 			}

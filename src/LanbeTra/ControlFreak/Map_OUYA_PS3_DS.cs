@@ -70,13 +70,13 @@ namespace LanbeTra.ControlFreak {
 			m_axis_RY = string.Format("Joy{0} Axis {1}", plOffset, axis_RY);
 			// The d-pad is an Axis pair, so the DU/DD/DL/DR buttons stay at -1 and are skipped
 			// below.
-			if (dPadType == DPadType.Axis || dPadType == DPadType.Small) {
+			if (dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
 				m_axis_DX = string.Format("Joy{0} Axis {1}", plOffset, axis_DX);
 				m_axis_DY = string.Format("Joy{0} Axis {1}", plOffset, axis_DY);
 			}
 			// This is false for a Button trigger type, so m_axis_LT and m_axis_RT are left
 			// unchanged.
-			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Small || triggerType == TriggerType.Rocker) {
+			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Dual || triggerType == TriggerType.Rocker) {
 				m_axis_LT = string.Format("Joy{0} Axis {1}", plOffset, axis_LT);
 				m_axis_RT = string.Format("Joy{0} Axis {1}", plOffset, axis_RT);
 			}

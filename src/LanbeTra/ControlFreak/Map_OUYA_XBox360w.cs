@@ -70,11 +70,11 @@ namespace LanbeTra.ControlFreak {
 			m_axis_RY = string.Format("Joy{0} Axis {1}", plOffset, axis_RY);
 			// This is an Axis d-pad, so axes 5 and 6 are named, and the DU/DD/DL/DR buttons at -1
 			// are skipped.
-			if (dPadType == DPadType.Axis || dPadType == DPadType.Small) {
+			if (dPadType == DPadType.Axis || dPadType == DPadType.Dual) {
 				m_axis_DX = string.Format("Joy{0} Axis {1}", plOffset, axis_DX);
 				m_axis_DY = string.Format("Joy{0} Axis {1}", plOffset, axis_DY);
 			}
-			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Small || triggerType == TriggerType.Rocker) {
+			if (triggerType == TriggerType.Axis || triggerType == TriggerType.Dual || triggerType == TriggerType.Rocker) {
 				m_axis_LT = string.Format("Joy{0} Axis {1}", plOffset, axis_LT);
 				m_axis_RT = string.Format("Joy{0} Axis {1}", plOffset, axis_RT);
 			}

@@ -3,5 +3,5 @@ namespace LanbeTra.ControlFreak
 	/// <summary>
 	/// None is 4, so an unset TriggerType field defaults to Dual.
 	/// </summary>
-	public enum TriggerType		{ Dual, Button, Axis, Rocker, None, Both = Dual, LikeAxis = Dual, CenteredAxis = Dual, Small = Dual };
+	public enum TriggerType		{ Dual, Button, Axis, Rocker, None };
 }
