@@ -9,8 +9,7 @@ public static class Ferr_Color
 		if (aHex.Length != 8)
 			return Color.red;
 
-		Color c = new Color(Convert.ToInt32(string.Empty + aHex[0] + aHex[1], 16) / 255.0f, Convert.ToInt32(string.Empty + aHex[2] + aHex[3], 16) / 255.0f, Convert.ToInt32(string.Empty + aHex[4] + aHex[5], 16) / 255.0f, Convert.ToInt32(string.Empty + aHex[6] + aHex[7], 16) / 255.0f);
-		return c;
+		return new Color(Convert.ToInt32(string.Empty + aHex[0] + aHex[1], 16) / 255.0f, Convert.ToInt32(string.Empty + aHex[2] + aHex[3], 16) / 255.0f, Convert.ToInt32(string.Empty + aHex[4] + aHex[5], 16) / 255.0f, Convert.ToInt32(string.Empty + aHex[6] + aHex[7], 16) / 255.0f);
 	}
 	public static string ToHex (Color aColor)
 	{
