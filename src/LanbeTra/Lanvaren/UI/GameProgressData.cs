@@ -248,7 +248,7 @@ namespace LanbeTra.Lanvaren.UI
 	        _gamePointsLeft = 500;
 	        _gamePointsSpent = 5000;
 	        // levels
-	        for (int i = 0; i<LEVELS_COUNT; i++) { _maxLevelPointsGained[i] = 50; }
+	        for (int i = 0; i<LEVELS_COUNT; i++) { _maxLevelPointsGained[i] = TOTAL_POINTS_PER_LEVEL; }
 	        for (int i = 0; i<LEVELS_COUNT; i++) { _percentLevelPointsGained[i] = 1; }
 	        for (int i = 0; i<LEVELS_COUNT; i++) { _levelsCompleted[i] = true; }
 	        for (int i = 0; i<LEVELS_COUNT; i++) { _levelsPerfected[i] = true; }

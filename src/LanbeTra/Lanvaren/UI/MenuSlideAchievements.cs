@@ -38,7 +38,7 @@ namespace LanbeTra.Lanvaren.UI
 				
 				// Wheels are numbered from 1, so slot i shows wheel i+1; each array needs at least
 				// ten entries.
-				for (int i = 0; i < 10; i++)
+				for (int i = 0; i < GameProgressData.WHEELS_COUNT; i++)
 				{
 					int wheelIndex = i+1;
 					if (GameProgressData.GetWheelPerfectedState(wheelIndex))

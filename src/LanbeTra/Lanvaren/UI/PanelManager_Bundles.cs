@@ -471,8 +471,8 @@ using UnityEngine.UI;
     private void SetStarCounters () {
 
       // Each wheel holds 8 levels. Example: index 1 covers levels 9 to 16.
-      int rangeMin = _currentWheelIndex * 8 + 1;
-      int rangeMax = (_currentWheelIndex+1) * 8;
+      int rangeMin = _currentWheelIndex * GameProgressData.LEVELS_PER_WHEEL + 1;
+      int rangeMax = (_currentWheelIndex+1) * GameProgressData.LEVELS_PER_WHEEL;
 
       bool inVisibleRange = false;
 

@@ -26,8 +26,8 @@ using System.Collections;
     public void Awake () {
       _nav_group = GetComponent<CanvasGroup>();
       // A wheel covers 8 consecutive levels. Example: wheelIndex 1 gives levels 9 to 16.
-      _minLevel = wheelIndex*8 + 1;
-      _maxLevel = wheelIndex*8 + 8;
+      _minLevel = wheelIndex*GameProgressData.LEVELS_PER_WHEEL + 1;
+      _maxLevel = wheelIndex*GameProgressData.LEVELS_PER_WHEEL + GameProgressData.LEVELS_PER_WHEEL;
       _selectedLevel = _minLevel;
 
       SetUpTurnTweenAnimation();
@@ -113,7 +113,7 @@ using System.Collections;
           case WheelTurnDirection.Right :
             // After completing a level, a multiple of 8 is the wheel's last level. The wheel does
             // not wrap, and false tells the caller the wheel has ended.
-            if (onLevelComplete && (_selectedLevel)%8 == 0) {
+            if (onLevelComplete && (_selectedLevel)%GameProgressData.LEVELS_PER_WHEEL == 0) {
               canTurn = false;
             } else {
               _selectedLevel++;
