@@ -826,7 +826,7 @@ namespace LanbeTra.Lanvaren.UI
 		static bool CalcLevelCompletionPercent(int level, int points, bool highscore)
 		{	int __byteLevel = level-1;
 			// completion percent value of that level reached
-			_lastCompletionPercent = (float)points / (float)GameProgressManager.Instance.GetTotalAvailablePointsForLevel(__byteLevel);
+			_lastCompletionPercent = (float)points / GameProgressManager.Instance.GetTotalAvailablePointsForLevel(__byteLevel);
 			// write percent if we have a percent higher than before
 			if (highscore) 
 			{	_percentLevelPointsGained[__byteLevel] = _lastCompletionPercent;
