@@ -160,9 +160,7 @@ namespace LanbeTra.Lanvaren.UI
 		/// <returns>The path generic.</returns>
 		static string GetPathGeneric()
 		{
-			string path;
-			path = Application.persistentDataPath + "/";
-            return path;					
+            return Application.persistentDataPath + "/";					
 		}
 		
 		

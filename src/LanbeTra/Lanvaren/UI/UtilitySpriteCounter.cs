@@ -84,9 +84,7 @@ namespace LanbeTra.Lanvaren.UI
 				
 				hund = rest1/10;
 				
-				int rest = rest1 - (hund*10);
-				
-				ten = rest;
+				ten = rest1 - (hund*10);
 				
 			}
 			else if(tmp<10000&&digitCount>3)
@@ -101,9 +99,7 @@ namespace LanbeTra.Lanvaren.UI
 				
 				ten = rest1/10;
 				
-				int rest = rest1 - (ten*10);
-				
-				one = rest;
+				one = rest1 - (ten*10);
 			}
 			else
 			{
