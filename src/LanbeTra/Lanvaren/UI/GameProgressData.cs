@@ -160,9 +160,7 @@ namespace LanbeTra.Lanvaren.UI
 		/// <returns>The path generic.</returns>
 		static string GetPathGeneric()
 		{
-			string path;
-			path = Application.persistentDataPath + "/";
-            return path;					
+            return Application.persistentDataPath + "/";					
 		}
 		
 		
@@ -248,7 +246,7 @@ namespace LanbeTra.Lanvaren.UI
 	        _gamePointsLeft = 500;
 	        _gamePointsSpent = 5000;
 	        // levels
-	        for (int i = 0; i<LEVELS_COUNT; i++) { _maxLevelPointsGained[i] = 50; }
+	        for (int i = 0; i<LEVELS_COUNT; i++) { _maxLevelPointsGained[i] = TOTAL_POINTS_PER_LEVEL; }
 	        for (int i = 0; i<LEVELS_COUNT; i++) { _percentLevelPointsGained[i] = 1; }
 	        for (int i = 0; i<LEVELS_COUNT; i++) { _levelsCompleted[i] = true; }
 	        for (int i = 0; i<LEVELS_COUNT; i++) { _levelsPerfected[i] = true; }
@@ -826,7 +824,7 @@ namespace LanbeTra.Lanvaren.UI
 		static bool CalcLevelCompletionPercent(int level, int points, bool highscore)
 		{	int __byteLevel = level-1;
 			// completion percent value of that level reached
-			_lastCompletionPercent = (float)points / (float)GameProgressManager.Instance.GetTotalAvailablePointsForLevel(__byteLevel);
+			_lastCompletionPercent = (float)points / GameProgressManager.Instance.GetTotalAvailablePointsForLevel(__byteLevel);
 			// write percent if we have a percent higher than before
 			if (highscore) 
 			{	_percentLevelPointsGained[__byteLevel] = _lastCompletionPercent;
