@@ -79,7 +79,7 @@ namespace LanbeTra.Lanvaren.Hopter {
         private float _fall_y_velo_min;
         private float _lift_y_velo_max;
         private float _thrust_x_velo_max;
-        private float _frictionFloorGlueThresh_y_velo;
+        private float _frictionFloorGlueThresh_x_velo;
         private float _wind_velo_max;
         private float _wind_velo_falloff;
         private float _bounceFloorThresh_y_velo;
@@ -155,7 +155,7 @@ namespace LanbeTra.Lanvaren.Hopter {
 
                 // This value is not scaled by globalForceScale, unlike the other velocities. It is
                 // compared against the x velocity to stop slow drift on the ground.
-                _frictionFloorGlueThresh_y_velo     = _props.velocityThresholdFrictionXGroundGlue;
+                _frictionFloorGlueThresh_x_velo     = _props.velocityThresholdFrictionXGroundGlue;
 
             } else {
                 if (debug) Debug.Log("PropertyCenter Instance not found!");    
@@ -616,7 +616,7 @@ namespace LanbeTra.Lanvaren.Hopter {
                         }
                         // Ground speeds below the glue threshold snap to zero so friction does not
                         // leave a slow creep.
-                        if (Mathf.Abs(_x_velo) < _frictionFloorGlueThresh_y_velo) {
+                        if (Mathf.Abs(_x_velo) < _frictionFloorGlueThresh_x_velo) {
                             _x_velo = 0;
                         }
                     }
