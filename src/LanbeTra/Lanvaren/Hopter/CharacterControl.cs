@@ -303,9 +303,9 @@ namespace LanbeTra.Lanvaren.Hopter {
             // Changing the project's layer setup requires changing these numbers.
             if (_collLayer == 18) {
                 //collision with FlowerLeaf
-                FlowerLeafControl _g_ctrl = c.gameObject.GetComponent<FlowerLeafControl>();
-                if (_g_ctrl != null) {
-                    _g_ctrl.Deactivate();
+                FlowerLeafControl _leaf_ctrl = c.gameObject.GetComponent<FlowerLeafControl>();
+                if (_leaf_ctrl != null) {
+                    _leaf_ctrl.Deactivate();
                 }
             } else if (_collLayer == 19) {
                 //collision with WindCurrent
