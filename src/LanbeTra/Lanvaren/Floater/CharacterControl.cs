@@ -627,8 +627,7 @@ namespace LanbeTra.Lanvaren.Floater
 		if (_velo_drift.magnitude > this.VELO_MAX )
 		{
 			// Speed is capped at VELO_MAX (35 by default) before being blended with the heading.
-			float velo_mag = VELO_MAX;
-			_velo_drift = Vector2.ClampMagnitude(_velo_drift, velo_mag);
+			_velo_drift = Vector2.ClampMagnitude(_velo_drift, VELO_MAX);
 		}
         
 
@@ -692,8 +691,7 @@ namespace LanbeTra.Lanvaren.Floater
              
 				// The lerp factor scales with frame time. At deltaTime 0.02 it is 0.16, or 0.192
 				// while bouncing off.
-				Quaternion rot = Quaternion.Lerp(_avatar_trans.localRotation, newQuat, Time.deltaTime * ROTATION_LERP_SPEED * LERP_MULITPLIER);
-				_avatar_trans.localRotation = rot;
+				_avatar_trans.localRotation = Quaternion.Lerp(_avatar_trans.localRotation, newQuat, Time.deltaTime * ROTATION_LERP_SPEED * LERP_MULITPLIER);
 
 		}
 		
