@@ -20,7 +20,7 @@ namespace LanbeTra.Lanvaren.Jumper
 		private float _jumpDuration;
 		private float _bounceMultiplier;
 		private float _predictionPointsInterval;
-		private float _predictionPointsRadius;
+		private float _collisionRadius;
 		private float _predictionPointsTimeLimit;
 		private float _predictionRotation;
 		private PropertyCenter _properties;
@@ -88,7 +88,7 @@ namespace LanbeTra.Lanvaren.Jumper
 			_jumpDuration = _properties.jumpDuration;
 			_bounceMultiplier = _properties.bounceMultiplier;
 			_predictionPointsInterval = _properties.predictionPointsInterval;
-			_predictionPointsRadius = _properties.collisionRadius;
+			_collisionRadius = _properties.collisionRadius;
 			_predictionPointsTimeLimit = _properties.predictionPointsTimeLimit;
 
 			//Store world physics instance

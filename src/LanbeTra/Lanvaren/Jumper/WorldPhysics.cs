@@ -79,7 +79,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 		
 		private LayerMask _lay_terrain = ((1 << 13) | (1 << 20) | (1 << 21) | (1 << 22) | (1 << 27));
 		
-		private float _predictionPointsRadius ;
+		private float _collisionRadius ;
 		private const float CAST_LENGTH = 10f;
 		private const float CEIL_COLLISION_DIST = 2.01f;
 		private const float WALL_COLLISION_DIST = 1.01f;
@@ -100,7 +100,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			_propertyCenter = PropertyCenterPattern.Instance as PropertyCenter;
 			
 			if(_propertyCenter != null) {
-				_predictionPointsRadius = _propertyCenter.collisionRadius;
+				_collisionRadius = _propertyCenter.collisionRadius;
 			}
 			else if(debug) {
 				Debug.Log("There is no PropertyCenter in CharacterControl");
@@ -195,7 +195,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			if(!_casted) {
 				// Side rays are limited to collisionRadius, while the forward ray uses
 				// CAST_LENGTH.
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(-45, Vector3.forward) * _force, _predictionPointsRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(-45, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
@@ -208,7 +208,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			}
 			
 			if(!_casted) {
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(45, Vector3.forward) * _force, _predictionPointsRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(45, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
@@ -221,7 +221,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			}
 			
 			if(!_casted) {
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(-90, Vector3.forward) * _force, _predictionPointsRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(-90, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
@@ -234,7 +234,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			}
 			
 			if(!_casted) {
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(90, Vector3.forward) * _force, _predictionPointsRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(90, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
