@@ -489,7 +489,7 @@ namespace LanbeTra.Lanvaren.Jumper {
                         if (_ang > 180) {
                             _ang -= 180;
                         }
-                        visualsTrans.Rotate(Vector3.forward, (_ang / (float)_framesUntilCollision));
+                        visualsTrans.Rotate(Vector3.forward, (_ang / _framesUntilCollision));
                         _framesUntilCollision--;
                     }
 

@@ -177,10 +177,10 @@ namespace LanbeTra.Lanvaren.Jumper {
 				return _input_data;
 			}
 			
-			RaycastHit2D _rc_hit = Physics2D.Raycast((Vector2)targetPos, _force, CAST_LENGTH, _lay_terrain);
+			RaycastHit2D _rc_hit = Physics2D.Raycast(targetPos, _force, CAST_LENGTH, _lay_terrain);
 			
 			bool _casted = false;
-			Vector2 _targetPos2D = (Vector2)targetPos;
+			Vector2 _targetPos2D = targetPos;
 			
 			if(_rc_hit.collider != null) {
 				// Example: force length 20, fixedDeltaTime 0.02 gives a reach of 2.7 + 0.4 = 3.1.
@@ -195,7 +195,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			if(!_casted) {
 				// Side rays are limited to collisionRadius, while the forward ray uses
 				// CAST_LENGTH.
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(-45, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast(targetPos, Quaternion.AngleAxis(-45, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
@@ -208,7 +208,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			}
 			
 			if(!_casted) {
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(45, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast(targetPos, Quaternion.AngleAxis(45, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
@@ -221,7 +221,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			}
 			
 			if(!_casted) {
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(-90, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast(targetPos, Quaternion.AngleAxis(-90, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
@@ -234,7 +234,7 @@ namespace LanbeTra.Lanvaren.Jumper {
 			}
 			
 			if(!_casted) {
-				_rc_hit = Physics2D.Raycast((Vector2)targetPos, Quaternion.AngleAxis(90, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
+				_rc_hit = Physics2D.Raycast(targetPos, Quaternion.AngleAxis(90, Vector3.forward) * _force, _collisionRadius, _lay_terrain);
 				
 				if(_rc_hit.collider != null) {
 					if((_rc_hit.point - _targetPos2D).magnitude < (LANDED_DIST + Mathf.Sqrt(_force.sqrMagnitude) * Time.fixedDeltaTime)) {
