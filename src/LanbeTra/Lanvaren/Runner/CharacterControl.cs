@@ -545,11 +545,9 @@ namespace LanbeTra.Lanvaren.Runner
 					// re-calc fall speed
 					_avatarFall_speed = WorldPhysicsPattern.CalcGravityVelocityFramewise(_avatarFall_speed);
 
-					float speedMultiplier_right = _speedMultiplierRun_right;
-
 					// The speed-zone multiplier also scales vertical motion, so a slowing zone
 					// makes both falls and jumps slower.
-					_avatar_trans.Translate(Vector3.down * frame_deltaTime * _avatarFall_speed * speedMultiplier_right, Space.Self);
+					_avatar_trans.Translate(Vector3.down * frame_deltaTime * _avatarFall_speed * _speedMultiplierRun_right, Space.Self);
 					SetAnimJumpSpeed(_avatarFall_speed);
 				}
 
@@ -561,21 +559,19 @@ namespace LanbeTra.Lanvaren.Runner
 
 					// adhere to ground
 
-					float speedMultiplier_right = _speedMultiplierRun_right;
-					_avatar_trans.Translate(Vector3.right * frame_deltaTime * _avatarRun_speed * _avatarHead_dir * speedMultiplier_right, Space.Self);					
+					_avatar_trans.Translate(Vector3.right * frame_deltaTime * _avatarRun_speed * _avatarHead_dir * _speedMultiplierRun_right, Space.Self);					
 
 				} else if (_avatar_vState == AvatarVState.Fall ||
 							_avatar_vState == AvatarVState.JumpOff) {
 
 					// fly
-					float speedMultiplier_right = _speedMultiplierRun_right;
 
 					// Mid-air flight keeps the direction taken at take-off, and it is renewed only
 					// when a wall turns the character around.
 					if (g_data.hasHitFrontWall || g_data.hasHitBackWall) {
 						_avatarFlying_dir = _avatar_trans.right * _avatarHead_dir;
 					}
-					_avatar_trans.Translate(_avatarFlying_dir * frame_deltaTime * _avatarJumpFar_speed * speedMultiplier_right, Space.World);
+					_avatar_trans.Translate(_avatarFlying_dir * frame_deltaTime * _avatarJumpFar_speed * _speedMultiplierRun_right, Space.World);
 
 				}
 
