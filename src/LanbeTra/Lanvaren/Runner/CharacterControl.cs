@@ -265,9 +265,9 @@ namespace LanbeTra.Lanvaren.Runner
 
 		void FlipAnimSprite()
 		{
-			Vector3 trans = _visuals_trans.localScale;
-			trans.x *= -1;
-			_visuals_trans.localScale = trans;			
+			Vector3 scale = _visuals_trans.localScale;
+			scale.x *= -1;
+			_visuals_trans.localScale = scale;			
 		}
 		
 
