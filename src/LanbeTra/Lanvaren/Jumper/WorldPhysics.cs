@@ -118,9 +118,9 @@ namespace LanbeTra.Lanvaren.Jumper {
 		}
 		
 		public void OnTriggerEnter2D(Collider2D c) {
-			int _firstLayer = c.gameObject.layer;
+			int _colliderLayer = c.gameObject.layer;
 			
-			if(_firstLayer == 20 || _firstLayer == 21 || _firstLayer == 22 || _firstLayer == 27) {
+			if(_colliderLayer == 20 || _colliderLayer == 21 || _colliderLayer == 22 || _colliderLayer == 27) {
 				// Counts overlapping terrain triggers rather than using a flag, so overlapping
 				// colliders are tracked correctly. Layer 13 is not counted here.
 				_hasHitTerrain++;
@@ -128,9 +128,9 @@ namespace LanbeTra.Lanvaren.Jumper {
 		}
 		
 		public void OnTriggerExit2D(Collider2D c) {
-			int _firstLayer = c.gameObject.layer;
+			int _colliderLayer = c.gameObject.layer;
 			
-			if(_firstLayer == 20 || _firstLayer == 21 || _firstLayer == 22 || _firstLayer == 27) {
+			if(_colliderLayer == 20 || _colliderLayer == 21 || _colliderLayer == 22 || _colliderLayer == 27) {
 				_hasHitTerrain--;
 			}
 		}
